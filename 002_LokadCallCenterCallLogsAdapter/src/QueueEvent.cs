@@ -1,0 +1,22 @@
+using System;
+using Lokad.Client.Events;
+
+namespace Lokad.CallCenter.CallLogsAdapter
+{
+	[Serializable]
+	public class QueueEvent : QueueInfo<EventModel>
+	{
+		public QueueEvent(string skuIdentifier, EventModel info)
+			: base(skuIdentifier, info)
+		{
+		}
+
+		/// <summary>
+		/// Returns the value passed to the constructor; no copy is made here.
+		/// </summary>
+		public EventModel Event
+		{
+			get { return _queueValue; }
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using Lokad.Rules;
+using Lokad.SafetyStock.InventoryAdapter;
+
+namespace Lokad.SafetyStock
+{
+	public interface ICalculatorWorkModel
+	{
+		void DoWorkStarted();
+		void DoWorkProgress(int progressPercentage);
+		void DoWorkMessage(string message);
+		void DoWorkWarning(Exception warning);
+
+		IInventoryAdapter GetInventoryAdapter();
+		ISkuCollection SkuCollection { get; }
+		ILokadSettings LokadSettings { get; }
+		IReportSettings ReportSettings { get; }
+		void ReportProblem(RuleMessage message);
+	}
+}

@@ -1,0 +1,68 @@
+namespace Lokad.SafetyStock.Serialization
+{
+    using System;
+    using System.Xml;
+    using Lokad.Quality;
+    using Lokad.SafetyStock;
+    using Lokad.SafetyStock.Common.Serialization;
+    using Lokad.SafetyStock.Properties;
+
+    [UsedImplicitly, SerializationTarget(typeof(InventoryAdapterSettings))]
+    class AdapterSettingsSerializer : AbstractSerializer<InventoryAdapterSettings>
+    {
+        internal const string AdapterSettings = "adapter-settings";
+
+        const string ConnectionString = "connection-string";
+
+        const string ConnectionOption = "connection-option";
+
+        public AdapterSettingsSerializer(ISerializerFactory factory) :
+            base(factory)
+        {
+        }
+
+        public override InventoryAdapterSettings Load(XmlReader reader)
+        {
+            var settings = new InventoryAdapterSettings();
+            while (reader.Read())
+            {
+                if (reader.NodeType == XmlNodeType.Element)
+                {
+                    switch (reader.Name)
+                    {
+                        case ConnectionString:
+                            try
+                            {
+                                settings.ConnectionString = DBAPI.Decrypt(reader.ReadString());
+                            }
+                            catch(FormatException)
+                            {
+                                settings.ConnectionString = reader.ReadString();
+                            }
+                            catch (InvalidOperationException)
+                            {
+                                settings.ConnectionString = string.Empty;
+                            }
+                          break;
+
+                        case ConnectionOption:
+                            settings.ConnectionOption = reader.ReadString();
+                            break;
+                    }
+                }
+            }
+            return settings;
+        }
+
+        public override void Save(XmlWriter writer, InventoryAdapterSettings obj)
+        {
+            if (obj != null)
+            {
+                writer.WriteStartElement(AdapterSettings);
+                WriteValue(writer, ConnectionString, DBAPI.Encrypt(DBAPI.KeyType.Local, obj.ConnectionString));
+                WriteValue(writer, ConnectionOption, obj.ConnectionOption);
+                writer.WriteEndElement();
+            }
+        }
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Data;
+using System.ComponentModel;
+
+
+namespace Lokad.Excel.SalesForecasting
+{
+	/// <summary>
+	/// Task for retrieving data from Lokad
+	/// </summary>
+	public class RetrieveTask : Task
+	{
+		/// <summary>
+		/// Result of Lokad connection
+		/// </summary>
+		private bool commerceConnectionSucceeded = false;
+
+		/// <summary>
+		/// retrieved data to be loaded to the excel
+		/// </summary>
+		private DataTable salesData = null;
+
+		#region constructors
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="RetrieveTask"/> class.
+		/// </summary>
+		/// <param name="application">the excel application object</param>
+		/// <param name="formula">The formula to be executed.</param>
+		public RetrieveTask(object application, object formula)
+			: base(application, formula)
+		{
+
+		}
+
+		#endregion
+
+		#region methods
+
+
+		/// <summary>
+		/// Authenticates this instance.
+		/// </summary>
+		protected override void Authenticate()
+		{
+			RunWorker();
+		}
+
+		/// <summary>
+		/// Workers the do work.
+		/// </summary>
+		/// <param name="sender">The sender.</param>
+		/// <param name="e">The <see cref="System.ComponentModel.DoWorkEventArgs"/> instance containing the event data.</param>
+		protected override void WorkerDoWork(object sender, DoWorkEventArgs e)
+		{
+			try
+			{
+				if (worker.CancellationPending || result == TaskResult.Stopped)
+				{
+					e.Cancel = true;
+					return;
+				}
+
+				salesData = sfAdapter.RetrieveData(formula, worker);
+				commerceConnectionSucceeded = true;
+
+			}
+			catch(Exception e1)
+			{
+				lastError = e1.ToString();
+				result = TaskResult.Error;
+			}
+		}
+
+		/// <summary>
+		/// Workers the completed.
+		/// </summary>
+		/// <param name="sender">The sender.</param>
+		/// <param name="e">The <see cref="System.ComponentModel.RunWorkerCompletedEventArgs"/> instance containing the event data.</param>
+		protected override void WorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			if (e.Cancelled || result == TaskResult.Stopped)
+			{
+				this.TaskFinished(TaskResult.Stopped, TaskStatus.Unknown);
+				return;
+			}
+
+			try
+			{
+				if (commerceConnectionSucceeded)
+				{
+					/////////////////////////load
+					if (salesData != null)
+					{
+						//upper-left cell of the first formula data
+						object firstFormulaCell = ExcelOMHelper.RangeMove(formulaObj, 1, 0);
+						//iterator for watching which line we are adding data to
+						object tempCell;
+						//loading columns names
+						tempCell = firstFormulaCell;
+						for (int columnIndex = 0; columnIndex < salesData.Columns.Count; columnIndex++)
+						{
+							if (e.Cancelled || result == TaskResult.Stopped)
+							{
+								this.TaskFinished(TaskResult.Stopped, TaskStatus.Unknown);
+								return;
+							}
+							ExcelOMHelper.SetRangeValue(tempCell, salesData.Columns[columnIndex].ColumnName);
+							tempCell = ExcelOMHelper.RangeMove(tempCell, 0, 1);
+						}
+
+						//some data to make loading process more flexible
+						Lokad.Configuration.Settings sfSettings = AddinSettings.GetInstance().ToLokadSettings(formula);
+						//loading contents 
+
+						for (int rowIndex = 0; rowIndex < salesData.Rows.Count; rowIndex++)
+						{
+							tempCell = ExcelOMHelper.RangeMove(firstFormulaCell, rowIndex + 1, 0);
+							//loading content lines
+							for (int columnIndex = 0; columnIndex < salesData.Columns.Count; columnIndex++)
+							{
+								if (e.Cancelled || result == TaskResult.Stopped)
+								{
+									this.TaskFinished(TaskResult.Stopped, TaskStatus.Unknown);
+									return;
+								}
+								object cellData = salesData.Rows[rowIndex][columnIndex];
+								if (cellData != null && DBNull.Value != cellData)
+								{
+									ExcelOMHelper.SetRangeValue(tempCell, cellData.ToString());
+								}
+								//handle highlight 
+								if (columnIndex > 1 && columnIndex <= sfSettings.PastPeriods + 1)
+								{
+									//historical data are displayed with yellow color
+									ExcelOMHelper.SetRangeBackColor(tempCell, ExcelOMHelper.YellowColor);
+								}
+								else if (columnIndex > sfSettings.PastPeriods + 1 &&
+									columnIndex <= sfSettings.PastPeriods + sfSettings.FuturePeriods + 1)
+								{
+									//forecasting data are displayed with orange color
+									ExcelOMHelper.SetRangeBackColor(tempCell, ExcelOMHelper.OrangeColor);
+								}
+
+								tempCell = ExcelOMHelper.RangeMove(tempCell, 0, 1);
+							}
+						}
+					}
+					///////////////////////endof loading
+					this.TaskFinished(TaskResult.Success, TaskStatus.Unknown);
+				}
+				else
+				{
+					this.TaskFinished(TaskResult.Error, TaskStatus.Unknown);
+				}
+			}
+			catch(Exception exc)
+			{
+				lastError = exc.ToString();
+				result = TaskResult.Error;
+				this.TaskFinished(TaskResult.Error, TaskStatus.Unknown);
+			}
+		}
+		#endregion
+	}
+}
