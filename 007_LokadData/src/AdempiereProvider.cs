@@ -193,7 +193,7 @@ FROM
     )
 )
 WHERE
-    Ranking < :TopProductCount
+    Ranking <= :TopProductCount
 
 ", connection);
 

@@ -51,7 +51,7 @@ from
         cast(OrderedProductName as nvarchar(255)) as [ProductName],
         DATEADD(dd, DATEDIFF(dd, 0, CreatedOn), 0) as [OrderDate],
         Sum(Quantity) as [Quantity],
-        row_number() over (order by OrderedProductSKU) as [RowNumber]
+        dense_rank() over (order by OrderedProductSKU) - 1 as [RowNumber]
     from
         Orders_ShoppingCart
     group by
@@ -66,7 +66,7 @@ where
 order by
 	Sku, OrderDate;
 
-set @RowCount = rowcount_big();
+set @RowCount = (select count(distinct OrderedProductSKU) from Orders_ShoppingCart);
 ", connection);
 
                 command.Parameters.AddWithValue("@FirstRowNumber", startIndex);

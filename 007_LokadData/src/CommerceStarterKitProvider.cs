@@ -61,11 +61,11 @@ namespace Lokad.Data
 			sqlCommand.AppendLine("");
 			sqlCommand.AppendLine("WITH PagedProducts (ProductId, ProductIndex) AS");
 			sqlCommand.AppendLine("(");
-			sqlCommand.AppendLine("	SELECT DISTINCT");
-            sqlCommand.AppendLine("        CSK_Store_OrderItem.productID AS [ProductId],");
-            sqlCommand.AppendLine("        (row_number() over (order by CSK_Store_OrderItem.productID) - 1) as [ProductIndex]");
+			sqlCommand.AppendLine("	SELECT");
+            sqlCommand.AppendLine("        ProductId,");
+            sqlCommand.AppendLine("        (row_number() over (order by ProductId) - 1) as [ProductIndex]");
 			sqlCommand.AppendLine("    FROM");
-			sqlCommand.AppendLine("		CSK_Store_OrderItem");
+			sqlCommand.AppendLine("		(SELECT DISTINCT CSK_Store_OrderItem.productID AS [ProductId] FROM CSK_Store_OrderItem) AS T");
 			sqlCommand.AppendLine(")");
 			sqlCommand.AppendLine("");
 			sqlCommand.AppendLine("select");
@@ -206,7 +206,7 @@ namespace Lokad.Data
             sqlCommand.AppendLine("        CSK_Store_Product.productId");
 			sqlCommand.AppendLine("	) as TotalSales");
 			sqlCommand.AppendLine("order by");
-			sqlCommand.AppendLine("	Quantity, ProductId desc;");
+			sqlCommand.AppendLine("	Quantity desc, ProductId;");
 			sqlCommand.AppendLine("");
 
 			using (SqlConnection conn = new SqlConnection(_connectionString))

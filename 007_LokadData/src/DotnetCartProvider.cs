@@ -55,11 +55,11 @@ namespace Lokad.Data
 			sqlCommand.AppendLine("");
 			sqlCommand.AppendLine("WITH PagedProducts (ProductId, ProductIndex) AS");
 			sqlCommand.AppendLine("(");
-			sqlCommand.AppendLine("	SELECT DISTINCT");
-            sqlCommand.AppendLine("        OrderItems.ItemID AS [ProductId],");
-            sqlCommand.AppendLine("        (row_number() over (order by OrderItems.ItemID) - 1) as [ProductIndex]");
+			sqlCommand.AppendLine("	SELECT");
+            sqlCommand.AppendLine("        ProductId,");
+            sqlCommand.AppendLine("        (row_number() over (order by ProductId) - 1) as [ProductIndex]");
 			sqlCommand.AppendLine("    FROM");
-			sqlCommand.AppendLine("		OrderItems");
+			sqlCommand.AppendLine("		(SELECT DISTINCT OrderItems.ItemID AS [ProductId] FROM OrderItems) AS T");
 			sqlCommand.AppendLine(")");
 			sqlCommand.AppendLine("");
 			sqlCommand.AppendLine("select");
@@ -194,7 +194,7 @@ namespace Lokad.Data
             sqlCommand.AppendLine("        Items.ItemID");
 			sqlCommand.AppendLine("	) as TotalSales");
 			sqlCommand.AppendLine("order by");
-			sqlCommand.AppendLine("	Quantity, ProductId desc;");
+			sqlCommand.AppendLine("	Quantity desc, ProductId;");
 			sqlCommand.AppendLine("");
 
 			using (SqlConnection conn = new SqlConnection(_connectionString))
@@ -211,7 +211,7 @@ namespace Lokad.Data
 					List<string> topProductIds = new List<string>();
 					while (reader.Read())
 					{
-						topProductIds.Add(((int)reader["ProductId"]).ToString());
+						topProductIds.Add((string)reader["ProductId"]);
 					}
 
 					return topProductIds;

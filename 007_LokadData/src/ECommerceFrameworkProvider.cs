@@ -223,11 +223,10 @@ namespace Lokad.Data
 		    sqlCommand.AppendLine("	    [Order].OrderStatusId != 5 AND");
 			sqlCommand.AppendLine("	    Product.Visible = 1");
 		    sqlCommand.AppendLine("    group by");
-		    sqlCommand.AppendLine("	    DATEADD(dd, DATEDIFF(dd, 0, [Order].Completed), 0),");
             sqlCommand.AppendLine("        Product.ProductId");
 			sqlCommand.AppendLine("	) as TotalSales");
 			sqlCommand.AppendLine("order by");
-			sqlCommand.AppendLine("	Quantity, ProductId desc;");
+			sqlCommand.AppendLine("	Quantity desc, ProductId;");
 			sqlCommand.AppendLine("");
 
 			using (SqlConnection conn = new SqlConnection(_connectionString))

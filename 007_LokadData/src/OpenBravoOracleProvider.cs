@@ -33,7 +33,7 @@ namespace Lokad.Data
 			this._connectionString = System.Configuration.ConfigurationManager.ConnectionStrings[connectionStringName].ConnectionString;
 
 			// store clientId
-			this._clientId = "clientID";
+			this._clientId = (string)config["clientId"];
 		}
 
 		/// <summary>

@@ -95,12 +95,10 @@ namespace Lokad.Data
 			for (DateTime day = orderDates[0].Date; day.CompareTo(yesterday) <= 0; day = day.AddDays(1))
 			{
 				resultIndex++;
-				if (quantityIndex < orderDates.Count)
+				// rows sharing a date are summed into that day
+				while (quantityIndex < orderDates.Count && day.Equals(orderDates[quantityIndex].Date))
 				{
-					if (day.Equals(orderDates[quantityIndex].Date))
-					{
-						result[resultIndex] = quantities[quantityIndex++];
-					}
+					result[resultIndex] += quantities[quantityIndex++];
 				}
 			}
 

@@ -92,8 +92,8 @@ ORDER BY
 DROP TABLE PagedProducts;
 ";
                 MySqlCommand cmd = new MySqlCommand(cmdText, connection);
-                cmd.Parameters.Add("?StartIndex", startIndex);
-                cmd.Parameters.Add("?PageSize", pageSize);
+                cmd.Parameters.AddWithValue("?StartIndex", startIndex);
+                cmd.Parameters.AddWithValue("?PageSize", pageSize);
                 using (MySqlDataReader reader = cmd.ExecuteReader())
                 {
                     SalesEntry currEntry = null;
@@ -172,7 +172,7 @@ LIMIT
 	?TopProductCount
 ";
                 MySqlCommand cmd = new MySqlCommand(cmdText, connection);
-                cmd.Parameters.Add("?TopProductCount", topProductCount);
+                cmd.Parameters.AddWithValue("?TopProductCount", topProductCount);
                 using (MySqlDataReader reader = cmd.ExecuteReader())
                 {
                     List<string> result = new List<string>();

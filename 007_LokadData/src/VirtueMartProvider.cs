@@ -55,7 +55,7 @@ namespace Lokad.Data
                             ORDER BY
                                 jos_vm_order_item.product_id
                             LIMIT
-                                ?StartIndex,?PageSize) pagedproducts ON
+                                ?StartIndex,?PageSize) PagedProducts ON
                         PagedProducts.product_id = a.Product_Id
                     GROUP BY
                         a.Product_Id,
@@ -67,8 +67,8 @@ namespace Lokad.Data
                 ";
 
 				MySqlCommand command = new MySqlCommand( sql, connection );
-				command.Parameters.Add( "?StartIndex", startIndex );
-				command.Parameters.Add( "?PageSize", pageSize );
+				command.Parameters.AddWithValue( "?StartIndex", startIndex );
+				command.Parameters.AddWithValue( "?PageSize", pageSize );
 
 				using ( MySqlDataReader reader = command.ExecuteReader() )
 				{
@@ -145,7 +145,7 @@ namespace Lokad.Data
                 ";
 
 				MySqlCommand command = new MySqlCommand( sql, connection );
-				command.Parameters.Add( "?TopProductCount", topProductCount );
+				command.Parameters.AddWithValue( "?TopProductCount", topProductCount );
 
 				using ( MySqlDataReader reader = command.ExecuteReader() )
 				{

@@ -10,6 +10,9 @@ namespace Lokad.Data
     /// <summary>
     /// Retriving sales information Micorosoft SqlServer RMS database.
     /// </summary>
+    [SalesProvider("Microsoft RMS under MSSQL2000 or MSSQL2005",
+        ConnectionString = "[Sample string] Data Source=myServer;Initial Catalog=myStoreDB;User Id=myId;Password=myPwd;",
+        Option = "[Sample option] 9.0 (SQL Server version)")]
     public class MicrosoftRmsProvider : SalesProviderBase
     {
         /// <summary>
@@ -64,12 +67,9 @@ namespace Lokad.Data
         /// <param name="salesHistory"></param>
         /// <param name="yesterday">Yesterday's date, end of the sales history.</param>
         /// <returns>Total number of products in transaction source database</returns>
-        public override int GetDailySales(int pageSize, int startIndex, IList<SalesEntry> salesHistory, out DateTime yesterday)
+        public override int GetDailySales(int pageSize, int startIndex, IList<SalesEntry> salesHistory, DateTime yesterday)
 
         {
-            // This is the local date minus one day. It is the end date passed to
-            // ConvertToEquispaced for every product's series.
-            yesterday = DateTime.Now.Date.AddDays(-1);
             int rowCount;
 
             using(SqlConnection connection = new SqlConnection(_connectionString))
@@ -98,7 +98,7 @@ from
         item.description as ProductName, 
         dateadd(dd, datediff(dd, 0, [transaction].time), 0) as OrderDate,
         sum(transactionentry.quantity) as Quantity,
-        row_number() over (order by item.itemlookupcode) as RowNumber  
+        dense_rank() over (order by item.itemlookupcode) - 1 as RowNumber  
     from 
         transactionentry
         inner join item on transactionentry.itemid = item.id 
@@ -117,7 +117,9 @@ where
 
 order by Sku, OrderDate
 
-set @RowCount = rowcount_big()
+set @RowCount = (select count(distinct item.itemlookupcode) from transactionentry
+    inner join item on transactionentry.itemid = item.id 
+    inner join [transaction] on transactionentry.transactionnumber = [transaction].transactionnumber)
 ";
                 }
                 else
@@ -139,7 +141,7 @@ from
         s1.description ProductName, 
         s1.ttime OrderDate, 
         s1.qty Quantity,
-        count(*) RowNumber
+        count(distinct s2.itemlookupcode) - 1 RowNumber
     from 
         (select itemid, itemlookupcode, description, 
         ttime=dateadd(dd, datediff(dd, 0, [transaction].time), 0),
@@ -165,19 +167,19 @@ where
 
 order by Sku, OrderDate
 
-set @RowCount = rowcount_big()
+set @RowCount = (select count(distinct item.itemlookupcode) from transactionentry
+    inner join item on transactionentry.itemid = item.id 
+    inner join [transaction] on transactionentry.transactionnumber = [transaction].transactionnumber)
 ";
                 }
 
                 SqlCommand command = new SqlCommand(query, connection);
 
-                // Row numbers start at 1 and the window is half-open, [startIndex, startIndex +
-                // pageSize). For example, startIndex 1 and pageSize 50 return rows 1 to 50. Rows
-                // are product-days rather than products, so one product's days can be split across
-                // two pages.
+                // Products are numbered from 0 by item lookup code and the window is half-open,
+                // [startIndex, startIndex + pageSize), so a page holds whole products.
                 command.Parameters.AddWithValue("@FirstRowNumber", startIndex);
                 command.Parameters.AddWithValue("@LastRowNumber", startIndex + pageSize);
-                // The query fills this from rowcount_big() after the paged select runs.
+                // The query fills this with the number of products sold, after the paged select runs.
                 command.Parameters.Add("@RowCount", System.Data.SqlDbType.BigInt);
                 command.Parameters["@RowCount"].Direction = System.Data.ParameterDirection.Output;
 

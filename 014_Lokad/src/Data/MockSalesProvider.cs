@@ -11,8 +11,8 @@ namespace Lokad.Data {
 		/// <summary>
 		/// The number of mock products and the length of each mock series.
 		/// </summary>
-		private int _totalCount = 150;
-		private int _daysCount = 100;
+		protected int _totalCount = 150;
+		protected int _daysCount = 100;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="MockSalesProvider"/> class.
@@ -38,10 +38,7 @@ namespace Lokad.Data {
 			int pageSize,
 			int startIndex,
 			IList<SalesEntry> salesHistory,
-			out DateTime yesterday) {
-			// Local midnight of the previous day.
-			yesterday = DateTime.Now.AddDays(-1).Date;
-
+			DateTime yesterday) {
 			// Stops at the page end or at the total count, whichever is first.
 			for(int i = startIndex; (i < _totalCount) && (i < startIndex + pageSize); ++i) {
 				// Seeded from the index, so each product gets the same quantity on every call.

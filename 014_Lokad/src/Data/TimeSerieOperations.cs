@@ -20,12 +20,20 @@ namespace Lokad.Data
 		{
 			switch (period)
 			{
+				case Period.Hour:
+					return "hour";
 				case Period.Day:
 					return "day";
 				case Period.Week:
 					return "week";
 				case Period.Month:
 					return "month";
+				case Period.Quarter:
+					return "quarter";
+				case Period.Semester:
+					return "semester";
+				case Period.Year:
+					return "year";
 				default:
 					throw new InvalidOperationException();
 			}
@@ -39,12 +47,20 @@ namespace Lokad.Data
 		{
 			switch (period)
 			{
+				case Period.Hour:
+					return datetime.AddHours(periodCount);
 				case Period.Day:
 					return datetime.AddDays(periodCount);
 				case Period.Week:
 					return datetime.AddDays(7 * periodCount);
 				case Period.Month:
 					return datetime.AddMonths(periodCount);
+				case Period.Quarter:
+					return datetime.AddMonths(3 * periodCount);
+				case Period.Semester:
+					return datetime.AddMonths(6 * periodCount);
+				case Period.Year:
+					return datetime.AddYears(periodCount);
 				default:
 					throw new InvalidOperationException();
 			}
@@ -84,10 +100,12 @@ namespace Lokad.Data
 		}
 
 		/// <summary>
-		/// Expects a non-empty series sorted by time; an empty array throws at index 0.
+		/// Expects a series sorted by time; an empty series gives no period.
 		/// </summary>
 		public static TimeValue[] Aggregate(TimeValue[] timeSerie, Period period, DateTime periodStart)
 		{
+			if (timeSerie.Length == 0)
+				return timeSerie;
 			DateTime item = FloorPeriod(timeSerie[0].Time, period, periodStart);
 			DateTime nextItem = AddPeriod(item, period, 1);
 			List<TimeValue> list = new List<TimeValue>();
@@ -122,6 +140,8 @@ namespace Lokad.Data
 		{
 			switch (period)
 			{
+				case Period.Hour:
+					return new TimeSpan(1, 0, 0);
 				case Period.Day:
 					return new TimeSpan(1, 0, 0, 0);
 				case Period.Week:
@@ -130,6 +150,10 @@ namespace Lokad.Data
 					// A month is one twelfth of 365 days, about 30.42 days, used only for the
 					// first guess in FloorPeriod.
 					return new TimeSpan((ToTimeSpan(Period.Year).Ticks / 12L));
+				case Period.Quarter:
+					return new TimeSpan((ToTimeSpan(Period.Year).Ticks / 4L));
+				case Period.Semester:
+					return new TimeSpan((ToTimeSpan(Period.Year).Ticks / 2L));
 				case Period.Year:
 					return new TimeSpan(365, 0, 0, 0);
 				default:

@@ -9,6 +9,9 @@ namespace Lokad.Data
     /// <summary>
     /// Reads sales from the XSE.NET schema, using only products whose status is between 1 and 3.
     /// </summary>
+    [SalesProvider("XSE.NET under MSSQL2005",
+        ConnectionString = "[Sample string] Data Source=myServer;Initial Catalog=myDB;User Id=myId;Password=myPwd;",
+        Option = "")]
     public class XseDotnetProvider : SalesProviderBase
     {
         private string _connectionString;
@@ -32,14 +35,10 @@ namespace Lokad.Data
         }
 
         /// <summary>
-        /// Rows are numbered by SKU, so a page boundary can split one product's days across two
-        /// calls; each part then becomes its own SalesEntry.
+        /// Products are numbered from 0 by SKU, so a page holds whole products.
         /// </summary>
-        public override int GetDailySales(int pageSize, int startIndex, IList<SalesEntry> salesHistory, out DateTime yesterday)
+        public override int GetDailySales(int pageSize, int startIndex, IList<SalesEntry> salesHistory, DateTime yesterday)
         {
-            // The day before the local date: today is never included because its sales are still
-            // incomplete.
-            yesterday = DateTime.Now.Date.AddDays(-1);
             using (SqlConnection connection = new SqlConnection(_connectionString))
             {
                 connection.Open();
@@ -58,7 +57,7 @@ from
 		tbproduct.[name] as [ProductName],
 		DATEADD(dd, DATEDIFF(dd, 0, tborder.rec_date), 0) as [OrderDate],
 		Sum(tborderitem.qty) as [Quantity],
-		row_number() over (order by tbproduct.sku) as [RowNumber]
+		dense_rank() over (order by tbproduct.sku) - 1 as [RowNumber]
 	from
 		tbproduct
 	inner join
@@ -79,14 +78,16 @@ where
 order by
 	Sku, OrderDate;
 
-set @RowCount = rowcount_big();
+set @RowCount = (select count(distinct tbproduct.sku) from tbproduct
+	inner join tborderitem on tbproduct.prod_id = tborderitem.prod_id
+	inner join tborder on tborder.order_id = tborderitem.order_id
+	where tbproduct.status >= 1 AND tbproduct.status <= 3);
 ", connection);
 
-                // The row range is half-open: rows startIndex up to startIndex + pageSize - 1.
+                // The product range is half-open: products startIndex up to startIndex + pageSize - 1.
                 cmd.Parameters.AddWithValue("@FirstRowNumber", startIndex);
                 cmd.Parameters.AddWithValue("@LastRowNumber", startIndex + pageSize);
-                // rowcount_big() reports the rows returned by this page's select; the value is
-                // only read once the reader has been closed.
+                // The number of products sold; the value is only read once the reader has been closed.
                 cmd.Parameters.Add("@RowCount", SqlDbType.BigInt);
                 cmd.Parameters["@RowCount"].Direction = ParameterDirection.Output;
 
@@ -161,7 +162,7 @@ from
         tbproduct.prod_id
 	) as TotalSales
 order by
-	Quantity, ProductId desc;
+	Quantity desc, ProductId;
 
 ", connection);
                 cmd.Parameters.AddWithValue("@TopProductCount", topProductCount);
