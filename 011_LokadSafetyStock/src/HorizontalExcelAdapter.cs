@@ -56,7 +56,7 @@ namespace Lokad.SafetyStock
 							continue;
 						}
 
-						var skuId = ReadAsString(reader, 0).CleanForbiddenChars();
+						var skuId = CleanForbiddenChars(ReadAsString(reader, 0));
 						foreach (var date in dates)
 						{
 							if (reader[date.Key] == DBNull.Value)

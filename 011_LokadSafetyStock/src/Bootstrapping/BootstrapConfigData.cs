@@ -6,7 +6,8 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
 using Autofac;
-using Autofac.Component.Activation;
+using Autofac.Core;
+using Autofac.Core.Activators.Reflection;
 using Lokad.Quality;
 using Lokad.Rules;
 
@@ -211,12 +212,12 @@ namespace Lokad.SafetyStock.Bootstrapping
 			parameters.Add(new {Name = "DefinitionFilePath", Value = definitionPath.Value});
 			parameters.Add(new {Name = "definition", Value = definitionPath.Value});
 
-			var activator = new ReflectionActivator(factoryType,
+			var activator = new ReflectionActivator(factoryType, new DefaultConstructorFinder(), new MostParametersConstructorSelector(),
 				parameters.Select(p => (Parameter)new NamedParameter(p.Name, p.Value)),
-				parameters.Select(p => (NamedPropertyParameter)new NamedPropertyParameter(p.Name, p.Value)));
+				parameters.Select(p => (Parameter)new NamedPropertyParameter(p.Name, p.Value)));
 
 			var factory = (IInventoryAdapterFactory)
-				activator.ActivateInstance(new Container(),
+				activator.ActivateInstance(new ContainerBuilder().Build(),
 					new Parameter[0]);
 
 			return Maybe.From(factory);

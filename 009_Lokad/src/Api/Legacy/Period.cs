@@ -45,6 +45,17 @@ namespace Lokad.Api.Legacy
 		Month = 6,
 		Quarter = 7,
 		Semester = 8,
-		Year = 9
+		Year = 9,
+
+		// Two more steps and the names the wizard (013 ConfigForm) and the Excel period
+		// detection (011 ExcelProblemDetection) use for the steps above.
+		BiWeekly = 10,
+		SemiMonthly = 11,
+		IntraDay = Hour,
+		Daily = Day,
+		Weekly = Week,
+		Monthly = Month,
+		HalfYear = Semester,
+		Yearly = Year
 	}
 }

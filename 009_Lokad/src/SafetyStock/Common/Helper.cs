@@ -9,6 +9,14 @@ namespace Lokad.SafetyStock.Common
 {
 	public static class Helper
 	{
+		public static void CheckThatParameterIsNotNull(object parameter, string parameterName)
+		{
+			if (parameter == null)
+			{
+				throw new ArgumentNullException(parameterName);
+			}
+		}
+
 		public static ILog CreateClassLogger()
 		{
 			var trace = new StackTrace(1);
