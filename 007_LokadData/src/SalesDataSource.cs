@@ -459,7 +459,7 @@ namespace Lokad.Data
 				obsoleteSeriesNames.Add(entry.Key);
 				obsoleteSeriesTaskNames.Add(entry.Value);
 			}
-			if (obsoleteAccountSeries.Count > 0)
+			if (obsoleteSeriesNames.Count > 0)
 			{
 				timeSeries.DeleteTasks(
 					obsoleteSeriesNames.ToArray(),

@@ -168,7 +168,7 @@ namespace Lokad.Data
         string[] connections = connectionString.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         if (connections.Length != 3)
         {
-          throw new ArgumentException("Invalid string PaypalProvider, syntax is 'username;password;provider'.", "connectionString");
+          throw new ArgumentException("Invalid string PaypalProvider, syntax is 'username;password;signature'.", "connectionString");
         }
         var username = connections[0];
         var password = connections[1];

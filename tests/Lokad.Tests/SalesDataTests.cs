@@ -258,20 +258,25 @@ INSERT INTO order_item VALUES " + Lines("('WS{0}','0001','{1}',{2},'ITEM_COMPLET
 		public void Upload_creates_tasks_for_the_top_products_and_Select_brings_their_forecasts_back()
 		{
 			var settings = NewSettings("MockSalesProvider2", "", "", "day", 3, 2);
-			var source = new SalesDataSource(settings);
-			source.UploadDailySales(null);
-
-			bool insufficientPlan;
-			DataTable table = source.Select(true, 20, 0, out insufficientPlan, null);
-			Assert.False(insufficientPlan);
-			Assert.Equal(2 + 3 + 2, table.Columns.Count);
-			foreach (DataRow row in table.Rows)
+			// the second upload, with fewer tasks allowed, updates the series and drops the tasks of products 3 and 4
+			foreach (int top in new[] { 5, 3 })
 			{
-				int id = int.Parse(((string)row["Sku"]).Substring(3));
-				double sold = double.Parse((string)row[4], CultureInfo.InvariantCulture);
-				// a flat history forecasts flat; only the five top products (ids 0 to 4) have a task
-				Assert.Equal(id < 5 ? (object)sold : DBNull.Value, row[5]);
-				Assert.Equal(id < 5 ? (object)sold : DBNull.Value, row[6]);
+				settings.MaxForecastingTasks = top;
+				var source = new SalesDataSource(settings);
+				source.UploadDailySales(null);
+
+				bool insufficientPlan;
+				DataTable table = source.Select(true, 20, 0, out insufficientPlan, null);
+				Assert.False(insufficientPlan);
+				Assert.Equal(2 + 3 + 2, table.Columns.Count);
+				foreach (DataRow row in table.Rows)
+				{
+					int id = int.Parse(((string)row["Sku"]).Substring(3));
+					double sold = double.Parse((string)row[4], CultureInfo.InvariantCulture);
+					// a flat history forecasts flat; only the top products (the lowest ids) have a task
+					Assert.Equal(id < top ? (object)sold : DBNull.Value, row[5]);
+					Assert.Equal(id < top ? (object)sold : DBNull.Value, row[6]);
+				}
 			}
 		}
 
