@@ -5,9 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Web.Services.Protocols;
+using Lokad.Api;
 using Lokad.Forecasting.Client;
 using Lokad.Web.Services;
 using Xunit;
+using ApiTimeValue = Lokad.Api.TimeValue;
+using Period = Lokad.Web.Services.Period;
 using WsTimeSerie = Lokad.Web.Services.TimeSerie;
 using WsTimeValue = Lokad.Web.Services.TimeValue;
 
@@ -115,6 +118,41 @@ namespace Lokad.Tests
 			var ws = Connect("wrong");
 			Assert.False(ws.IsAuthenticated());
 			Assert.Throws<SoapException>(() => ws.GetAllSerieNames());
+		}
+
+		[Fact]
+		public void Api_connector_forecasts_the_segments_sent_and_takes_reports()
+		{
+			var endpoint = new Uri(ForecastingServiceFixture.Url.Replace("TimeSeries.asmx", "TimeSeries2.asmx"));
+			var service = ServiceFactory.GetConnector(new ServiceConnection(ForecastingServiceFixture.UserName, ForecastingServiceFixture.Password, endpoint));
+			string prefix = "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			var serie = new SerieInfo { Name = "q1" };
+			service.AddSeriesWithPrefix(new[] { serie }, prefix);
+			Assert.NotEqual(Guid.Empty, serie.SerieID);
+			Assert.Equal(new[] { "q1" }, service.GetSeriesWithPrefixLegacy(prefix).Select(s => s.Name));
+
+			// two days of hourly calls: 10 at 9:00, 1 at other hours
+			var start = new DateTime(2009, 6, 1);
+			service.UpdateSerieSegments(new[]
+				{
+					new SegmentForSerie { SerieID = serie.SerieID, Values = Enumerable.Range(0, 48).Select(i => ApiTimeValue.From(start.AddHours(i), i % 24 == 9 ? 10 : 1)).ToArray() }
+				});
+			var task = new TaskInfo { SerieID = serie.SerieID, Period = Api.Period.Hour, PeriodStart = PeriodOperations.DefaultPeriodStart, FuturePeriods = 3 };
+			service.AddTasks(new[] { task });
+			Assert.NotEqual(Guid.Empty, task.TaskID);
+
+			// a week-long season: hours with no history yet get the mean of all hours
+			var forecast = service.Lazy.GetForecasts(new[] { task }).Single();
+			Assert.Equal(task.TaskID, forecast.TaskID);
+			Assert.Equal(start.AddHours(48), forecast.Values[0].Time);
+			Assert.Equal(Enumerable.Repeat(66.0 / 48, 3), forecast.Values.Select(v => v.Value));
+
+			Assert.NotEqual(Guid.Empty, service.ReportIssue(new Report { Subject = "test", Body = "report" }));
+			service.DeleteSeries(new[] { serie });
+			Assert.Empty(service.GetTasks(new[] { serie }));
+
+			var wrong = ServiceFactory.GetConnector(new ServiceConnection(ForecastingServiceFixture.UserName, "wrong", endpoint));
+			Assert.Throws<SoapException>(() => wrong.GetSeries());
 		}
 
 		[Fact]
