@@ -160,7 +160,7 @@ namespace Lokad.Client.Forms
 				args.Cancel = true;
 		}
 
-		void IProcessReporting.SetTitle(string text)
+		public void SetTitle(string text)
 		{
 			Text = text;
 			_form.Apply(f => f.Text = text);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lokad.Api;
-using Lokad.Api.Testing.Randomness;
-using Lokad.Api.Testing.Service;
 using Lokad.Quality;
 
 namespace Lokad.Api.Testing
