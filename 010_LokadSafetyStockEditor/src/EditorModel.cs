@@ -74,6 +74,11 @@ namespace Lokad.SafetyStock.Editor
 			}
 			set
 			{
+				if (string.IsNullOrEmpty(value))
+				{
+					Definition.SelectLeadTimesCommand = null;
+					return;
+				}
 				if (Definition.SelectLeadTimesCommand == null)
 				{
 					Definition.SelectLeadTimesCommand = new SelectLeadTimesCommand();

@@ -1729,7 +1729,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
              
                 if (myResultStatus.GetNamedItem("statusSeverity").Value == "Info")
                 {
-                    myIteratorRemainingCount = Convert.ToInt16(myResultStatus.GetNamedItem("iteratorRemainingCount").Value.ToString());
+                    myIteratorRemainingCount = Convert.ToInt32(myResultStatus.GetNamedItem("iteratorRemainingCount").Value.ToString());
                     
                     if (myIteratorRemainingCount > 0)
                     {
@@ -2469,7 +2469,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
             if (myResultStatus.GetNamedItem("statusSeverity").Value == "Info")
             {
                 myInException = myResultStatus.GetNamedItem("retCount").Value;
-                myCount = System.Convert.ToInt16(myInException);           
+                myCount = System.Convert.ToInt32(myInException);           
             }
         }
 
@@ -2656,7 +2656,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                
                 if (myResultStatus.GetNamedItem("statusSeverity").Value == "Info")
                 {
-                    myIteratorRemainingCount = Convert.ToInt16(myResultStatus.GetNamedItem("iteratorRemainingCount").Value.ToString());
+                    myIteratorRemainingCount = Convert.ToInt32(myResultStatus.GetNamedItem("iteratorRemainingCount").Value.ToString());
                     
                     if (myIteratorRemainingCount > 0)
                     {
@@ -3391,7 +3391,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                 myResultStatus = myResultNodeQuery.Item(0).Attributes;
                 if (myResultStatus.GetNamedItem("statusSeverity").Value == "Info")
                 {
-                    myIteratorRemainingCount = Convert.ToInt16(myResultStatus.GetNamedItem("iteratorRemainingCount").Value.ToString());
+                    myIteratorRemainingCount = Convert.ToInt32(myResultStatus.GetNamedItem("iteratorRemainingCount").Value.ToString());
                     
                     if (myIteratorRemainingCount > 0)
                     {
@@ -3705,7 +3705,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                 myResultStatus = myResultNodeQuery.Item(0).Attributes;
                 if (myResultStatus.GetNamedItem("statusSeverity").Value == "Info")
                 {
-                    myIteratorRemainingCount = Convert.ToInt16(myResultStatus.GetNamedItem("iteratorRemainingCount").Value.ToString());
+                    myIteratorRemainingCount = Convert.ToInt32(myResultStatus.GetNamedItem("iteratorRemainingCount").Value.ToString());
                     
                     if (myIteratorRemainingCount > 0)
                     {

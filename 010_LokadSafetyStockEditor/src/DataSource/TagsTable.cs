@@ -32,7 +32,7 @@ namespace Lokad.SafetyStock.Editor.DataSource
 
 			foreach (var tag in adapter.GetTags(index, pageSize))
 			{
-				Rows.Add(tag.SkuId, tag.Tag);
+				Rows.Add(tag.SkuId, string.Join(" ", tag.Tag));
 			}
 		}
 		public void DataBind()
@@ -41,7 +41,7 @@ namespace Lokad.SafetyStock.Editor.DataSource
 
 			foreach (var tag in adapter.GetTags())
 			{
-				Rows.Add(tag.SkuId, tag.Tag);
+				Rows.Add(tag.SkuId, string.Join(" ", tag.Tag));
 			}
 		}
 	}
