@@ -4,7 +4,6 @@ namespace Lokad.CallCenter
 	using System.ComponentModel;
 	using System.Collections.Generic;
 	using Api;
-	using Api.Legacy;
 	using Async;
 	using CallLogsAdapter;
 	using DataSource;

@@ -601,6 +601,9 @@ namespace Lokad.CallCenter
 			    IDataSerializer<ICalculatorModel> serializer = _serializerFactory.CreateSerializer<ICalculatorModel>();
 
 			    ICalculatorModel model = serializer.Load(reader);
+			    // A file of another kind reads as no model; it is refused so the current one stays.
+			    if (model == null)
+			        throw new SerializationException("The file is not a call center report.", reader);
 
 			    return model;
 			}

@@ -1,6 +1,5 @@
 using System;
 using Lokad.Api;
-using Lokad.Api.Legacy;
 
 namespace Lokad.CallCenter
 {
@@ -14,6 +13,14 @@ namespace Lokad.CallCenter
 			return GetAgentCount(
 				queue.AverageCallDuration, queue.AverageWrapUpDuration, queue.ServiceLevel, queue.AverageSpeedOfAnswer, 
 				period, forecastedCallCount, mape);
+		}
+
+		/// <summary>
+		/// Agents needed for the forecast calls of one period, from the queue's own settings.
+		/// </summary>
+		public static double GetAgentCount(this ICallQueue queue, Period period, double forecastedCallCount)
+		{
+			return GetAgentCount(queue, period, forecastedCallCount, queue.Mape);
 		}
 
 		public static double GetAgentCount(TimeSpan averageCallDuration, TimeSpan averageWrapUpDuration, double serviceLevel, TimeSpan speedOfAnswer, Period period, double forecastedCallCount, double mape)
@@ -40,7 +47,7 @@ namespace Lokad.CallCenter
 			if (u == 0) return 0;
 
 			// Determine min and max values of m for bisection search
-			int mMin = 1, mMax = 2;
+			int mMin = 0, mMax = 1;
 			var slMax = GetServiceLevel(mMax, u, tc, tt);
 			// Doubles the upper bound until it meets the target; mMax must end above u, otherwise
 			// Erlang C is not meaningful.
@@ -50,21 +57,17 @@ namespace Lokad.CallCenter
 				slMax = GetServiceLevel(mMax, u, tc, tt);
 			}
 
-			// Perform bisection search, but just before integer
-			// (will try to remain to the left of valid values, so that we can be sure
-			// that final value will be integer and will yield at least sl )
+			// Perform bisection search: mMin stays below the target and mMax reaches it, so mMax
+			// ends as the smallest count that yields at least sl
 			while (mMax - mMin > 1)
 			{
 				var mTry = (mMax + mMin) / 2;
 				var slTry = GetServiceLevel(mTry, u, tc, tt);
-				if (slTry > sl) mMax = mTry;
+				if (slTry >= sl) mMax = mTry;
 				else mMin = mTry;
 			}
 
-			slMax = GetServiceLevel(mMax, u, tc, tt);
-			// This branch returns a service level rather than an agent count.
-			if (slMax < sl) return slMax;
-			return mMin;
+			return mMax;
 		}
 
 		internal static double GetServiceLevel(int m, double u, double tc, double tt)

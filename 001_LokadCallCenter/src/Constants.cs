@@ -5,7 +5,6 @@ namespace Lokad.CallCenter
     using CallLogsAdapter;
     using Lokad;
     using Lokad.Api;
-    using Lokad.Apps;
     using Lokad.Client;
     using Lokad.Client.Events;
     using Lokad.Rules;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Lokad.Api;
 using Lokad.Forecasting.Client;
+using TimeValue = Lokad.Api.TimeValue;
 
 namespace Lokad.CallCenter.Async
 {
@@ -23,21 +24,25 @@ namespace Lokad.CallCenter.Async
 		{
 			DoWorkMessage("Downloading demand forecasts from Lokad.");
 			ForecastingClient client = _settings.GetClient();
-			var mappings = UploadPastQueueWork.GetSerieNameMappings(_queues)
+			var mappings = UploadPastQueueWork.GetSerieNameMappings(_queues.Where(s => s.IsForecasted))
 				.ToDictionary(m => m.Item2, m => m.Item1);
 			var forecasts = client
 				.GetForecasts(
 					_settings.Prefix,
-					_queues.Select(s => mappings[s.Identifier]).ToArray())
+					mappings.Values.ToArray())
 				.ToDictionary(f => f.Name);
-			foreach (var q in _queues)
+			foreach (var q in _queues.Where(s => mappings.ContainsKey(s.Identifier)))
 			{
 				var serieName = mappings[q.Identifier];
 				if (!forecasts.ContainsKey(serieName)) continue;
 				var forecast = forecasts[serieName];
+				DoWorkProgress(50);
+				// An empty forecast leaves the queue as it was.
+				if (!forecast.Values.Any()) continue;
 				SetForecast(q, new Forecast
 				{
-					Error = forecast.Values.Average(tv => tv.Accuracy),
+					// The service gives the accuracy; the error is what it lacks.
+					Error = 1 - forecast.Values.Average(tv => tv.Accuracy),
 					Values = forecast.Values.Convert(tv => new TimeValue
 					{
 						Time = tv.Time,
@@ -65,15 +70,17 @@ namespace Lokad.CallCenter.Async
 						break;
 				}
 				var newModified = new bool[queue.ForecastedCallCounts.Length];
+				var shifted = new TimeValue[newModified.Length];
 				for (int i = 0; i < newModified.Length; i++)
 				{
 					newModified[i] = i + startCounter < queue.PlannedAgentCounts.Length
 						                 ? queue.PlannedAgentCountModified[i + startCounter]
 						                 : false;
-					queue.PlannedAgentCounts[i] = i + startCounter >= queue.PlannedAgentCounts.Length
+					shifted[i] = i + startCounter >= queue.PlannedAgentCounts.Length
 						                              ? new TimeValue()
 						                              : queue.PlannedAgentCounts[i + startCounter];
 				}
+				queue.PlannedAgentCounts = shifted;
 				queue.PlannedAgentCountModified = newModified;
 			}
 			else

@@ -24,10 +24,13 @@ namespace Lokad.CallCenter.Async
 			int progress = 0;
 			foreach (ICallQueue queue in Model.Data)
 			{
+				// A queue with no downloaded plan has nothing to export.
+				if (queue.PlannedAgentCounts == null)
+					continue;
 				var agentLogs = new QueueAgentLog[queue.PlannedAgentCounts.Length];
 				for (int i = 0; i < agentLogs.Length; i++)
 				{
-					agentLogs[i] = new QueueAgentLog(queue.Name,
+					agentLogs[i] = new QueueAgentLog(queue.Identifier,
 					                                 queue.PlannedAgentCounts[i].Time, queue.PlannedAgentCounts[i].Value);
 				}
 				adapter.ExportQueueAgents(agentLogs);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Lokad.Api;
-using Lokad.Api.Legacy;
 using Lokad.CallCenter.CallLogsAdapter;
 using Lokad.CallCenter.Common;
 using Lokad.Rules;
@@ -350,8 +349,8 @@ namespace Lokad.CallCenter.Async
 				}
 			}
             // The run fails only when every queue lacks history; a single empty queue gives a
-            // warning and nothing more.
-            if (missingHistory == data.Count)
+            // warning and nothing more, and a source with no queues gives no history to miss.
+            if (data.Count > 0 && missingHistory == data.Count)
                 throw new Exception("Longer call history is needed for forecasting.");
 		}
 	}

@@ -24,7 +24,6 @@ namespace Lokad.CallCenter.Async
             // The report settings are cloned when the work is created, so changes made to the
             // model's settings while the upload runs do not change the period or horizon used.
             _reportSettings = (IReportSettings)model.ReportSettings.Clone();
-            model.GetCallLogsAdapter();
         }
 
         /// <summary>
@@ -58,6 +57,8 @@ namespace Lokad.CallCenter.Async
             // Fails before any service call if no queue is selected, or if no selected queue has
             // past call counts.
             ThrowIfSelectionsAreInvalid(skus);
+            // Only the queues to be forecasted are sent.
+            skus = skus.Where(s => s.IsForecasted).ToArray();
 
             var service = _settings.GetClient();
             // The end time is read before the upload, but it is recorded as LastUploadedPastDemand
@@ -133,9 +134,9 @@ namespace Lokad.CallCenter.Async
                 Horizon = reportSettings.FuturePeriods * periodsPerWeek,
                 Period = reportSettings.Period.ToPeriodAsApi3()
             };
-            // Insertion is tried even when a matching dataset already exists. In that case, or on
-            // any other name conflict, the code falls back to a fresh prefix, and the old series
-            // are left in the old dataset.
+            // A matching dataset is kept. Otherwise the dataset is inserted; on a name conflict
+            // the code falls back to a fresh prefix.
+            if (dataset == null || needsUpdate)
             try
             {
                 service.InsertDataset(newDataset);
@@ -206,12 +207,13 @@ namespace Lokad.CallCenter.Async
                                   // Identifier has an entry in this dictionary.
                                   Name = mappings[e.Identifier],
                                   Tags = (e.Tags != null) ? e.Tags.Select(t => FilterInvalidChars(t)).Distinct().ToArray() : null,
-                                  Events = (e.Events != null) ? e.Events.Where(ev => ev.Tags != null && ev.Tags.Length > 0)
+                                  // An event with no tags (as the adapters give them) is tagged by its name.
+                                  Events = (e.Events != null) ? e.Events
                                                                 .Select(ev =>
                                                                     new EventValue() {
                                                                         Time = ev.Starts,
                                                                         KnownSince = ev.KnownSince,
-                                                                        Tags = ev.Tags.Select(t => FilterInvalidChars(t)).Distinct().ToArray()
+                                                                        Tags = (ev.Tags != null && ev.Tags.Length > 0 ? ev.Tags : new[] {ev.Name}).Select(t => FilterInvalidChars(t)).Distinct().ToArray()
                                                                     }).ToArray()
                                                                 : null,
 

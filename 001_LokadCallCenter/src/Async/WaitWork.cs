@@ -18,10 +18,14 @@ namespace Lokad.CallCenter.Async
 			ForecastingClient client = _settings.GetClient();
 
 			// Polls every 30 seconds until the service accepts the compute trigger; there is no
-			// timeout, so this blocks as long as it keeps returning false.
+			// timeout, but progress is reported each second, so a cancel stops the wait.
 			while (false == client.TriggerForecastCompute(_settings.Prefix))
 			{
-				Thread.Sleep(30.Seconds());
+				for (var second = 0; second < 30; second++)
+				{
+					DoWorkProgress(50);
+					Thread.Sleep(1.Seconds());
+				}
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Lokad.Quality;
 
 namespace Lokad.CallCenter.DataSource
 {

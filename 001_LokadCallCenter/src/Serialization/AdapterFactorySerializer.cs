@@ -30,11 +30,13 @@ namespace Lokad.CallCenter.Serialization
 
 		public override void Save(XmlWriter writer, ICallLogsAdapterFactory obj)
 		{
+			// The element is written even with no factory, so the reader finds the settings and
+			// queues that follow it.
+			writer.WriteStartElement(AdapterFactory);
 			if(obj != null) {
-				writer.WriteStartElement(AdapterFactory);
 				writer.WriteString(obj.UniqueIdentifier);
-				writer.WriteEndElement();
 			}
+			writer.WriteEndElement();
 		}
 	}
 }

@@ -13,6 +13,7 @@ namespace Lokad.CallCenter.Serialization
 	{
 		internal const string QueueCollection = "queue-collection";
 		const string IsQueueAgentLogRetrieved = "is-queue-agent-log-retrieved";
+		const string IsEventsRetrieved = "is-events-retrieved";
 
 		public CallQueueCollectionSerializer(ISerializerFactory factory) : base(factory)
 		{}
@@ -20,6 +21,11 @@ namespace Lokad.CallCenter.Serialization
 		public override IQueueCollection Load(XmlReader reader)
 		{
 			IQueueCollection collection = new CallCenterQueueCollection();
+
+			// The events flag is an attribute of the collection, so a file without it still reads.
+			reader.MoveToContent();
+			var eventsRetrieved = reader.GetAttribute(IsEventsRetrieved);
+			collection.IsEventsRetrieved = eventsRetrieved != null && XmlConvert.ToBoolean(eventsRetrieved);
 
 			// The flag is read first because the queues follow it; ReadToFollowing moves forward
 			// only.
@@ -47,6 +53,7 @@ namespace Lokad.CallCenter.Serialization
 				var serializer = Factory.CreateSerializer<ICallQueue>();
 
 				writer.WriteStartElement(QueueCollection);
+				writer.WriteAttributeString(IsEventsRetrieved, XmlConvert.ToString(obj.IsEventsRetrieved));
 				base.WriteValue(writer, IsQueueAgentLogRetrieved, obj.IsQueueAgentLogRetrieved);
 
 				foreach (ICallQueue queue in obj)

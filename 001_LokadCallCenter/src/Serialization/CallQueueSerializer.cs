@@ -3,6 +3,7 @@ using System.Xml;
 using Lokad.Api;
 using Lokad.CallCenter.Common.Serialization;
 using Lokad.Client.Events;
+using Lokad.Quality;
 
 namespace Lokad.CallCenter.Serialization
 {
@@ -23,6 +24,7 @@ namespace Lokad.CallCenter.Serialization
 		public const string AverageCallDuration = "average-call-duration";
 		public const string AverageWrapUpDuration = "average-wrap-up-duration";
 		private const string Events = "events";
+		private const string Tags = "tags";
 		private const string PastCallLogs = "past-call-volumes";
 		private const string PastAgentCounts = "past-agent-counts";
 		private const string FutureCallLogs = "future-call-volumes";
@@ -100,6 +102,9 @@ namespace Lokad.CallCenter.Serialization
 						break;
 					case AverageWrapUpDuration:
 						item.AverageWrapUpDuration = ReadAsTimeSpan(reader);
+						break;
+					case Tags:
+						item.Tags = reader.ReadString().Split(new[] {QueueEventSerializer.SeparatorChar}, System.StringSplitOptions.RemoveEmptyEntries);
 						break;
 					case Events:
 						using (var eventsReader = reader.ReadSubtree())
@@ -215,6 +220,8 @@ namespace Lokad.CallCenter.Serialization
 				WriteValue(writer, AverageSpeedOfAnswer, obj.AverageSpeedOfAnswer);
 				WriteValue(writer, AverageCallDuration, obj.AverageCallDuration);
 				WriteValue(writer, AverageWrapUpDuration, obj.AverageWrapUpDuration);
+				if (obj.Tags != null)
+					WriteValue(writer, Tags, obj.Tags.Join(QueueEventSerializer.SeparatorChar.ToString()));
 
 				if (!ArrayUtil.IsNullOrEmpty(obj.Events))
 				{

@@ -8,6 +8,18 @@ using System.Xml.Serialization;
 namespace Lokad
 {
 	/// <summary>
+	/// Severity of a log or user message.
+	/// </summary>
+	public enum LogLevel
+	{
+		Debug,
+		Info,
+		Warn,
+		Error,
+		Fatal
+	}
+
+	/// <summary>
 	/// The system clock.
 	/// </summary>
 	public static class SystemUtil

@@ -323,9 +323,9 @@ namespace Lokad.CallCenter.Windows
 			// SelectedItem binding find the stored Period among the items.
 			_period.DataSource = new[]
 			{
-				Api.Period.Day,
-				Api.Period.Week,
-				Api.Period.Month
+				Api.Period.Hour,
+				Api.Period.HalfHour,
+				Api.Period.QuarterHour
 			};
 
 			reportSettingsBindingSource.DataSource = _reportSettings;
@@ -547,7 +547,7 @@ namespace Lokad.CallCenter.Windows
 			{
 				testConnectionStringPictureBox.Image = SystemIcons.Information.ToBitmap();
 				testConnectionStringPictureBox.Visible = true;
-				testConnectionStringLabel.Text = Properties.Resources.AdapterConnectionSuccess;
+				testConnectionStringLabel.Text = string.Format(CultureInfo.CurrentCulture, Properties.Resources.AdapterConnectionSuccess, AdapterSettings.ConnectionString, factory.Definition.DisplayName);
 				testConnectionStringLabel.Visible = true;
 			}
 			else
@@ -1558,7 +1558,7 @@ namespace Lokad.CallCenter.Windows
 			// 
 			// configViewBindingSource
 			// 
-			this.configViewBindingSource.DataSource = typeof(Lokad.CallCenter.Windows.ICalcConfigView);
+			this.configViewBindingSource.DataSource = typeof(Lokad.CallCenter.ICalcConfigView);
 			// 
 			// ConfigForm
 			// 
