@@ -281,9 +281,9 @@ namespace Lokad.CallCenter.CallLogsAdapter
 
         private static double GetDouble(string value)
         {
-            // NumberStyles.None accepts digits only, so signs, decimal points and thousands
-            // separators all fail to parse.
-            return double.Parse(value, NumberStyles.None, CultureInfo.InvariantCulture);
+            // Invariant culture: a point is the decimal separator, so fractional counts and
+            // durations such as 0.5 parse.
+            return double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
         }
 
         private static DateTime GetDate(string @string)
@@ -307,7 +307,7 @@ namespace Lokad.CallCenter.CallLogsAdapter
         {
             var tuples = new List<Tuple<int, string, string>>();
 
-            var lineNumber = 0;
+            var lineNumber = 1;
             string block = string.Empty;
 
             while (true)

@@ -79,7 +79,7 @@ namespace Lokad.CallCenter.CallLogsAdapter
 				{
 					// A relative path is retried under the executable's folder; an invalid path
 					// leaves filePath unchanged and falls to the not-found error.
-					filePath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\" + filePath;
+					filePath = Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), filePath);
 				}
 				catch (ArgumentException){}
 				if(!File.Exists(filePath))

@@ -129,7 +129,7 @@ namespace Lokad.CallCenter.CallLogsAdapter
         /// </summary>
         public override bool IsQueueCallLogsPagingNotSupported { get { return Definition.SelectQueueCallLogsCommand.IsPagingNotSupported; } }
 
-        public override bool IsQueueAgentLogAvailable { get { return Definition.SelectQueueAgentLogsCommand != null && !(null == Definition.SelectQueueAgentLogsCommand.CommandText); } }
+        public override bool IsQueueAgentLogAvailable { get { return Definition.SelectQueueAgentLogsCommand != null && !string.IsNullOrEmpty(Definition.SelectQueueAgentLogsCommand.CommandText); } }
 
         public override SelectQueueAgentLogsCommand SelectQueueAgentLogsCommand
         {
@@ -141,7 +141,7 @@ namespace Lokad.CallCenter.CallLogsAdapter
         /// </summary>
         public override bool IsQueueAgentLogsPagingNotSupported { get { return Definition.SelectQueueAgentLogsCommand.IsPagingNotSupported; } }
 
-        public override bool IsExportQueueAgentsAvailable { get { return Definition.ExportQueueAgentsCommand != null && !(null == Definition.ExportQueueAgentsCommand.CommandText); } }
+        public override bool IsExportQueueAgentsAvailable { get { return Definition.ExportQueueAgentsCommand != null && !string.IsNullOrEmpty(Definition.ExportQueueAgentsCommand.CommandText); } }
 
         public override ExportQueueAgentsCommand ExportQueueAgentsCommand
         {

@@ -85,10 +85,9 @@ namespace Lokad.CallCenter.Editor
 					try
 					{
 						// The sample index, page size and dates come from the application
-						// settings. Events use their own index setting but share the page size
-						// with the other queries.
+						// settings, from the Events tab's own values.
 						ds.DataBind((int) Properties.Settings.Default.SelectEventIndexValue,
-																   (int) Properties.Settings.Default.SelectPageSizeValue,
+																   (int) Properties.Settings.Default.SelectEventPageSizeValue,
 																   Properties.Settings.Default.SelectEventsStartDate,
 																   Properties.Settings.Default.SelectEventsEndDate);
 					}
@@ -313,7 +312,7 @@ namespace Lokad.CallCenter.Editor
 				                          		new QueueAgentLog(
 				                          			Properties.Settings.Default.ExportAgentCountQueueValue,
 				                          			Properties.Settings.Default.ExportAgentCountTimeValue,
-				                          			Properties.Settings.Default.ExportAgentCountValue)
+				                          			(double) Properties.Settings.Default.ExportAgentCountValue)
 				                          	});
 				}
 				catch (Exception ex)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
-using Autofac.Component.Activation;
+using Autofac.Core.Activators.Reflection;
 using Lokad.Quality;
 using Lokad.Rules;
 
@@ -191,35 +191,35 @@ namespace Lokad.CallCenter.CallLogsAdapter.Bootstrapping
 
 			// A null Parameters array, possible after deserialization, is treated as empty.
 			var parameters = (ace.Parameters ?? new AdapterParameterData[0])
-				.Select(p => new f<string, string>(p.Name, p.Value)).ToList();
+				.Select(p => new {Name = p.Name, Value = p.Value}).ToList();
 			// The id and the definition path are each added under both the property name and the
 			// XML attribute name, so the factory can accept either as a constructor or property
 			// name.
-			parameters.Add(new f<string, string>("UniqueIdentifier", ace.UniqueIdentifier));
-			parameters.Add(new f<string, string>("id", ace.UniqueIdentifier));
+			parameters.Add(new {Name = "UniqueIdentifier", Value = ace.UniqueIdentifier});
+			parameters.Add(new {Name = "id", Value = ace.UniqueIdentifier});
 			var definitionPath = ResolveDefinitionPath(path, ace.DefinitionFilePath);
 			if(!definitionPath.IsSuccess)
 			{
 				scope.Error(definitionPath.Error);
 				return Maybe<ICallLogsAdapterFactory>.Empty;
 			}
-			parameters.Add(new f<string, string>("DefinitionFilePath", definitionPath.Value));
-			parameters.Add(new f<string, string>("definition", definitionPath.Value));
+			parameters.Add(new {Name = "DefinitionFilePath", Value = definitionPath.Value});
+			parameters.Add(new {Name = "definition", Value = definitionPath.Value});
 
 			// Every parameter is offered both as a constructor argument and as a property setter;
 			// Autofac matches them by name.
-			var activator = new ReflectionActivator(type,
+			var activator = new ReflectionActivator(type, new DefaultConstructorFinder(), new MostParametersConstructorSelector(),
 			                                        parameters.Select(p => new Autofac.NamedParameter(p.Name, p.Value))
-			                                        	.Cast<Autofac.Parameter>(),
+			                                        	.Cast<Autofac.Core.Parameter>(),
 			                                        parameters.Select(
-			                                        	p => new Autofac.NamedPropertyParameter(p.Name, p.Value)));
+			                                        	p => new Autofac.Core.NamedPropertyParameter(p.Name, p.Value)));
 
 			// A throwaway container is used only to satisfy the activator; the factory gets no
 			// other dependencies.
 			var factory
 				= (ICallLogsAdapterFactory) activator
-				                           	.ActivateInstance(new Autofac.Container(),
-				                           	                  new Autofac.Parameter[0]);
+				                           	.ActivateInstance(new Autofac.ContainerBuilder().Build(),
+				                           	                  new Autofac.Core.Parameter[0]);
 			return Maybe.From(factory);
 		}
 
