@@ -81,7 +81,7 @@ namespace Lokad.SafetyStock
         /// </value>
         public bool CancellationPending
         {
-            get { return cancellationPending && !thread.IsAlive; }
+            get { return cancellationPending && thread.IsAlive; }
         }
 
         internal ICalculatorWorkInteraction CalculatorWork

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using log4net;
+using Lokad.SafetyStock.Common;
 
 namespace Lokad.SafetyStock
 {
@@ -39,6 +40,8 @@ namespace Lokad.SafetyStock
             int i = 0;
             foreach (ISku sku in CalculatorWork.SkuCollection)
             {
+                if (CancellationPending)
+                    return;
                 if (sku.ReorderPoint.HasValue)
                     skuIdQuantityPairs.Add(new SkuQuantity(sku.Identifier, sku.ReorderPoint.Value));
 

@@ -1,6 +1,5 @@
 using System;
 using Lokad.Rules;
-using Lokad.SafetyStock.InventoryAdapter;
 
 namespace Lokad.SafetyStock
 {

@@ -149,7 +149,7 @@ namespace Lokad.SafetyStock
 			}
 
 			//find number of standard deviations for correct confidence interval
-			NormalDistribution normalDistribution = new NormalDistribution(0, 1);
+			Normal normalDistribution = new Normal(0, 1);
 			double numberStdDeviations = normalDistribution.InverseCumulativeDistribution(serviceLevel);
 
 			//adjust expected demand to account for variability, mape

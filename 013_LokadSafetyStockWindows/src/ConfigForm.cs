@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Lokad.Client.Caching;
 using Lokad.Forecasting.Client;
 using Lokad.Rules;
 using Lokad.SafetyStock.Windows.Properties;

@@ -1,9 +1,10 @@
 using System.IO;
 using log4net;
 using Lokad.Quality;
-using Maybe = Lokad.Maybe<string>;
 
 namespace Lokad.SafetyStock.Windows {
+	using Maybe = Lokad.Maybe<string>;
+
 	[UsedImplicitly]
 	internal class RollingFileAppender : log4net.Appender.RollingFileAppender {
 		static string _filePath;

@@ -104,7 +104,7 @@ namespace Lokad.SafetyStock.Async
 		/// <summary>
 		/// Indicates state of cancellation
 		/// </summary>
-		bool IsCancellationPending
+		protected bool IsCancellationPending
 		{
 			get { return _cancellationPending && _workerThread.IsAlive; }
 		}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Lokad.Api.Legacy2;
+using Lokad.Api.Legacy;
 using Lokad.Rules;
 using Lokad.SafetyStock.Common;
 
@@ -316,7 +316,7 @@ namespace Lokad.SafetyStock.Async
 				do
 				{
 					o = _adapter.GetOrders(index, _pageSize, fromDate, start, scope);
-					index++;
+					index += _pageSize;
 					orders.AddRange(o);
 				} while (o.Length >= _pageSize);
 			}
@@ -360,7 +360,7 @@ namespace Lokad.SafetyStock.Async
 			}
 		}
 
-		private void FillSkuCollection<TSkuInfo>(IEnumerable<TSkuInfo> source, Rule<TSkuInfo> rule, FillMethod<TSkuInfo, Sku> fillAction)
+		private void FillSkuCollection<TSkuInfo>(IEnumerable<TSkuInfo> source, Rule<TSkuInfo> rule, FillMethod<TSkuInfo, ISku> fillAction)
 			where TSkuInfo : SkuIdHolder
 		{
 			var collection = CalculatorWork.SkuCollection;

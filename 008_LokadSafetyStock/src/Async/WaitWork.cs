@@ -20,7 +20,7 @@ namespace Lokad.SafetyStock.Async
 			DoWorkMessage("Waiting for forecast computation.");
 			ForecastingClient client = _settings.GetClient();
 
-			while (!client.TriggerForecastCompute(_settings.Prefix))
+			while (!IsCancellationPending && !client.TriggerForecastCompute(_settings.Prefix))
 			{
 				Thread.Sleep(30.Seconds());
 			}

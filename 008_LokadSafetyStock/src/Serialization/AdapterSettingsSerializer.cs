@@ -31,13 +31,15 @@ namespace Lokad.SafetyStock.Serialization
                     switch (reader.Name)
                     {
                         case ConnectionString:
+                            string storedValue = null;
                             try
                             {
-                                settings.ConnectionString = DBAPI.Decrypt(reader.ReadString());
+                                storedValue = reader.ReadString();
+                                settings.ConnectionString = DBAPI.Decrypt(storedValue);
                             }
                             catch(FormatException)
                             {
-                                settings.ConnectionString = reader.ReadString();
+                                settings.ConnectionString = storedValue;
                             }
                             catch (InvalidOperationException)
                             {
