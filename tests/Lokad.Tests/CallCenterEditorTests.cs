@@ -66,6 +66,25 @@ namespace Lokad.Tests
 		}
 
 		[Fact]
+		public void Exit_saves_the_session_and_the_next_start_reopens_the_last_file()
+		{
+			Settings.Default.Reset();
+			Settings.Default.CurrentFilePath = CallCenterTables.DefinitionPath(DatabaseType.MySQL);
+			using (var form = new EditorForm())
+			{
+				form.Show();
+				form.Close();
+			}
+
+			Settings.Default.Reload();
+			using (var form = new EditorForm())
+			{
+				Assert.EndsWith("MySqlCallLogsAdapter.xml", form.Title);
+				Assert.Equal(new DateTime(2001, 1, 1), Settings.Default.SelectStartDate);
+			}
+		}
+
+		[Fact]
 		public void Open_reports_a_file_that_is_no_definition()
 		{
 			var path = Path.Combine(Path.GetTempPath(), "cced-" + Guid.NewGuid().ToString("N") + ".xml");
