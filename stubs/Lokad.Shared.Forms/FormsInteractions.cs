@@ -38,7 +38,15 @@ namespace Lokad.Shared.Forms
 
 		public void FollowHyperlink(Uri url)
 		{
-			Process.Start(url.ToString());
+			try
+			{
+				Process.Start(url.ToString());
+			}
+			catch (System.ComponentModel.Win32Exception)
+			{
+				// no browser registered with the shell (a bare X server): the link is shown instead
+				ShowInfo(url.ToString());
+			}
 		}
 	}
 }
