@@ -101,14 +101,12 @@ namespace QBXMLRP2Lib
 
 		static XElement Response(XElement rq, string name, int code, string severity, string message)
 		{
-			var rs = new XElement(name,
+			var id = rq.Attribute("requestID");
+			return new XElement(name,
+				id == null ? null : new XAttribute("requestID", id.Value),
 				new XAttribute("statusCode", code),
 				new XAttribute("statusSeverity", severity),
 				new XAttribute("statusMessage", message));
-			var id = rq.Attribute("requestID");
-			if (id != null)
-				rs.AddFirst(new XAttribute("requestID", id.Value));
-			return rs;
 		}
 
 		static XElement Answer(Session session, XElement rq)
@@ -211,11 +209,12 @@ namespace QBXMLRP2Lib
 		static XElement Shape(XElement record, XElement rq)
 		{
 			var copy = new XElement(record);
-			var lines = (string) rq.Element("IncludeLineItems");
-			if (lines != "1" && lines != "true")
-				copy.Elements().Where(e => e.Name.LocalName.EndsWith("LineRet") || e.Name.LocalName.EndsWith("LineGroupRet"))
-					.Where(e => e.Name.LocalName != "ComponentItemLineRet" || (string) rq.Element("IncludeComponentLineItems") != "true")
-					.ToList().ForEach(e => e.Remove());
+			Func<string, bool> asked = flag => (string) rq.Element(flag) == "1" || (string) rq.Element(flag) == "true";
+			copy.Elements()
+				.Where(e => e.Name.LocalName == "ComponentItemLineRet"
+					? !asked("IncludeComponentLineItems")
+					: (e.Name.LocalName.EndsWith("LineRet") || e.Name.LocalName.EndsWith("LineGroupRet")) && !asked("IncludeLineItems"))
+				.ToList().ForEach(e => e.Remove());
 
 			var included = rq.Elements("IncludeRetElement").Select(e => e.Value.Trim()).ToList();
 			if (included.Count > 0)

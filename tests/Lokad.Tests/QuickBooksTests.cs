@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Lokad.Rules;
+using Lokad.SafetyStock;
+using Lokad.SafetyStock.InventoryAdapter.QuickBooks;
+using Lokad.Tests.QuickBooks;
+using Xunit;
+
+namespace Lokad.Tests
+{
+	public class QuickBooksTests
+	{
+		static readonly DateTime January = new DateTime(2009, 1, 1);
+		static readonly DateTime February = new DateTime(2009, 2, 1);
+
+		static IInventoryAdapter Adapter(string path)
+		{
+			return new QbInventoryAdapterFactory().GetInventoryAdapter(new InventoryAdapterSettings(path));
+		}
+
+		static string[] Orders(IEnumerable<SkuOrder> orders)
+		{
+			return orders.Select(o => o.SkuId + " " + o.OrderDate.ToString("MM-dd") + " " + o.Quantity).ToArray();
+		}
+
+		[Fact]
+		public void Adapter_retrieves_from_and_exports_into_a_company_file()
+		{
+			var path = CompanyFile.Write(
+				CompanyFile.Item("I1", "WID", "Widget 10mm", "Acme", 5, 2),
+				CompanyFile.Item("I2", "GAD", "Gadget", "Globex", 3, 0),
+				CompanyFile.Txn("InvoiceRet", "INV1", "2009-01-05", CompanyFile.Line("InvoiceLineRet", "I1", 2),
+					new XElement("InvoiceLineGroupRet", CompanyFile.Line("InvoiceLineRet", "I2", 1))),
+				CompanyFile.Txn("InvoiceRet", "INV2", "2009-01-05", CompanyFile.Line("InvoiceLineRet", "I1", 3)),
+				CompanyFile.Txn("InvoiceRet", "INV3", "2009-03-01", CompanyFile.Line("InvoiceLineRet", "I1", 9)),
+				CompanyFile.Txn("SalesReceiptRet", "SR1", "2009-01-07", CompanyFile.Line("SalesReceiptLineRet", "I2", 4)),
+				CompanyFile.Txn("BuildAssemblyRet", "BA1", "2009-01-10", new XElement("ComponentItemLineRet",
+					new XElement("ItemRef", new XElement("ListID", "I1")), new XElement("QuantityNeeded", 6))),
+				CompanyFile.Txn("BuildAssemblyRet", "BA2", "2009-01-11", new XElement("IsPending", "true"), new XElement("ComponentItemLineRet",
+					new XElement("ItemRef", new XElement("ListID", "I1")), new XElement("QuantityNeeded", 100))));
+			var adapter = Adapter(path);
+
+			Assert.Equal(new[] {"I1:WID", "I2:GAD"}, adapter.GetSkuNames().Select(s => s.SkuId + ":" + s.Name).ToArray());
+			Assert.Equal(new[] {"I1:Widget 10mm", "I2:Gadget"}, adapter.GetProductNames().Select(s => s.SkuId + ":" + s.ProductName).ToArray());
+			Assert.Equal(new[] {"I1:Acme", "I2:Globex"}, adapter.GetSuppliers().Select(s => s.SkuId + ":" + s.Supplier).ToArray());
+			Assert.Equal(new[] {"I1:5", "I2:3"}, adapter.GetStocksOnHand().Select(s => s.SkuId + ":" + s.Quantity).ToArray());
+
+			// invoices, sales receipts and built assemblies of the dates asked, summed per item and day, paged by offset
+			Assert.Equal(new[] {"I1 01-05 5", "I1 01-10 6", "I2 01-05 1", "I2 01-07 4"},
+				Orders(adapter.GetOrders(0, 100, January, February, new TrackScope())));
+			Assert.Equal(new[] {"I1 01-10 6", "I2 01-05 1"}, Orders(adapter.GetOrders(1, 2, January, February, new TrackScope())));
+
+			adapter.SetReorderPoints(new[] {new SkuQuantity("I1", 7), new SkuQuantity("I2", 4), new SkuQuantity("I9", 1)});
+			Assert.Equal("7", (string) CompanyFile.Record(path, "I1").Element("ReorderPoint"));
+			Assert.Equal("101", (string) CompanyFile.Record(path, "I1").Element("EditSequence"));
+			Assert.Equal("4", (string) CompanyFile.Record(path, "I2").Element("ReorderPoint"));
+		}
+
+		[Fact]
+		public void Adapter_counts_more_than_32767_transactions()
+		{
+			var invoices = Enumerable.Range(0, 33000).Select(i => CompanyFile.Txn("InvoiceRet", "T" + i,
+				January.AddDays(i % 30).ToString("yyyy-MM-dd"), CompanyFile.Line("InvoiceLineRet", "I1", 1)));
+			var path = CompanyFile.Write(CompanyFile.Item("I1", "WID", "Widget", "Acme", 5, 0), invoices);
+			var adapter = Adapter(path);
+			adapter.GetSkuNames();
+
+			// beyond 5000 transactions the adapter asks whether to estimate the time first: answer "retrieve"
+			var dialogs = new List<string>();
+			var answer = new Timer {Interval = 200};
+			answer.Tick += (s, e) =>
+				{
+					foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+					{
+						dialogs.Add(form.GetType().Name);
+						form.DialogResult = DialogResult.No;
+					}
+				};
+			answer.Start();
+			SkuOrder[] orders;
+			try
+			{
+				orders = adapter.GetOrders(0, 1000, January, February, new TrackScope());
+			}
+			finally
+			{
+				answer.Dispose();
+			}
+
+			Assert.Equal(new[] {"frmStatusBar"}, dialogs.ToArray());
+			Assert.Equal(30, orders.Length);
+			Assert.Equal(33000, orders.Sum(o => o.Quantity));
+		}
+	}
+}
