@@ -61,7 +61,7 @@ namespace Lokad.Excel.SalesForecasting
       Lokad.Configuration.Settings.Default = AddinSettings.GetInstance().ToLokadSettings( formula );
 
       SalesProviderBase provider = GetSalesProvider( formula );
-      salesDataSource = new SalesDataSource( provider );
+      salesDataSource = new SalesDataSource( Lokad.Configuration.Settings.Default, provider );
       bool dummy;
       return salesDataSource.Select( false, int.MaxValue, 0, out dummy, worker );
     }
@@ -72,7 +72,7 @@ namespace Lokad.Excel.SalesForecasting
       Lokad.Configuration.Settings.Default = AddinSettings.GetInstance().ToLokadSettings( formula );
 
       SalesProviderBase provider = GetSalesProvider( formula );
-      salesDataSource = new SalesDataSource( provider );
+      salesDataSource = new SalesDataSource( Lokad.Configuration.Settings.Default, provider );
       return salesDataSource.Select( true , int.MaxValue, 0 , out insufficientSubscriptionPlan , worker );
     }
 
@@ -82,7 +82,7 @@ namespace Lokad.Excel.SalesForecasting
       Lokad.Configuration.Settings.Default = AddinSettings.GetInstance().ToLokadSettings( formula );
 
       SalesProviderBase provider = GetSalesProvider( formula );
-      salesDataSource = new SalesDataSource( provider );
+      salesDataSource = new SalesDataSource( Lokad.Configuration.Settings.Default, provider );
       salesDataSource.UploadDailySales( worker );
     }
 
@@ -108,9 +108,7 @@ namespace Lokad.Excel.SalesForecasting
         connectionString = ChangeRelativePath( connectionString );
       }
 
-      string providerName = string.Format( "Lokad.Data.{0}, Lokad.Data", formulaParamValues[ 9 ].ToString() );
-      Type providerType = Type.GetType( providerName, true );
-      return Activator.CreateInstance( providerType, new object[] { connectionString } ) as SalesProviderBase;
+      return SalesProviderFactory.GetSalesProvider( salesProviderName, connectionString, Convert.ToString( formulaParamValues[ 11 ] ) );
     }
 
     private string ChangeRelativePath( string connectionString )

@@ -57,6 +57,9 @@ namespace Lokad.Excel.SalesForecasting {
             settings.SerieNamePrefix = Settings.Default.SerieNamePrefix;
             settings.TaskName = Settings.Default.TaskName;
             settings.WsPageSize = Settings.Default.WsPageSize;
+            settings.UserName = Settings.Default.UserName;
+            settings.Password = Settings.Default.Password;
+            settings.WsUrl = Settings.Default.WsUrl;
             return settings;
         }
 

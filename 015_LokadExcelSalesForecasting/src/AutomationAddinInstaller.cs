@@ -57,7 +57,7 @@ namespace Lokad.Excel.SalesForecasting
         // in the Add-In Manager, but they can be installed via the method addIns.Add().
         // However, we register it into the AddIn Manager with Installed flag, so that 
         // the end user can remove it via the Tools|Add-Ins menu command.
-        object newAddIn = BindingHelper.InvokeMethod(currentAddIns, "Add", "Lokad.Excel.SalesForecasting", false);
+        object newAddIn = BindingHelper.InvokeMethod(currentAddIns, "Add", "Lokad.Excel.SalesForecasting.AddinImpl", false);
         // The name passed to Add must equal the ProgId on AddinImpl. The false argument tells
         // Excel not to copy a file. Setting Installed to true makes Excel load the add-in.
         if (newAddIn != null)

@@ -19,7 +19,7 @@ namespace Lokad.Excel.SalesForecasting
 			return null;
 
 		return binder.GetType().InvokeMember(property,
-			BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly |
+			BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly | BindingFlags.Instance |
 			BindingFlags.GetProperty, null, binder, args);
 		}
 
@@ -47,7 +47,7 @@ namespace Lokad.Excel.SalesForecasting
 				return;
 
 			binder.GetType().InvokeMember(property,
-				BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly |
+				BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly | BindingFlags.Instance |
 				BindingFlags.SetProperty, null, binder, args);
 		}
 
@@ -68,7 +68,7 @@ namespace Lokad.Excel.SalesForecasting
         return null;
 
       return binder.GetType().InvokeMember(property,
-        BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly |
+        BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly | BindingFlags.Instance |
         BindingFlags.InvokeMethod, null, binder, args);
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.ComponentModel;
+using Lokad.Excel.SalesForecasting.Properties;
 
 namespace Lokad.Excel.SalesForecasting
 {

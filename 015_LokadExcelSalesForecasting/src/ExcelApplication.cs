@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Office.Core;
+using Lokad.Excel.SalesForecasting.Properties;
 
 #endregion
 

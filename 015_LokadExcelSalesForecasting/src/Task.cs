@@ -2,6 +2,7 @@
 
 using System;
 using System.ComponentModel;
+using Lokad.Excel.SalesForecasting.Properties;
 
 #endregion
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Lokad.Excel.SalesForecasting.Properties;
 
 namespace Lokad.Excel.SalesForecasting
 {

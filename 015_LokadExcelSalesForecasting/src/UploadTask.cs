@@ -62,7 +62,7 @@ namespace Lokad.Excel.SalesForecasting
 				this.TaskFinished(TaskResult.Stopped, TaskStatus.Unknown);
 				return;
 			}
-			this.TaskFinished(TaskResult.Success, TaskStatus.Unknown);
+			this.TaskFinished(result == TaskResult.Error ? TaskResult.Error : TaskResult.Success, TaskStatus.Unknown);
 		}
 		#endregion
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Lokad.Excel.SalesForecasting.Properties;
 
 namespace Lokad.Excel.SalesForecasting
 {

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace Lokad.Excel.SalesForecasting.Exception
+namespace Lokad.Excel.SalesForecasting
 {
     public enum ErrorCode
     {
