@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Lokad.Rules;
 using Lokad.SafetyStock;
+using Lokad.SafetyStock.Bootstrapping;
 using Lokad.SafetyStock.InventoryAdapter.QuickBooks;
 using Lokad.Tests.QuickBooks;
 using Xunit;
@@ -18,7 +20,12 @@ namespace Lokad.Tests
 
 		static IInventoryAdapter Adapter(string path)
 		{
-			return new QbInventoryAdapterFactory().GetInventoryAdapter(new InventoryAdapterSettings(path));
+			// the factory as the calculator loads it, from the shipped .ladx file
+			var factories = BootstrapLoader.LoadFromFiles(new TrackScope(),
+				Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Adapters", "QuickBooksAdapters.ladx")).ToArray();
+			Assert.Equal(new[] {"quickbooks:5.0", "quickbooks-ca:CA2.0"},
+				factories.Select(f => f.UniqueIdentifier + ":" + ((QbInventoryAdapterFactory) f).QbXmlVersion).ToArray());
+			return factories[0].GetInventoryAdapter(new InventoryAdapterSettings(path));
 		}
 
 		static string[] Orders(IEnumerable<SkuOrder> orders)
