@@ -779,7 +779,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                 else
                 {
                     // Time is in minutes
-                    int myMinutes = Convert.ToInt16(String.Format("{0:#}", myMinutesEstimateFinal)) + 1;
+                    int myMinutes = Convert.ToInt16(String.Format("{0:0}", myMinutesEstimateFinal)) + 1;
                     curTxStats.Estimated_processing_time = "as long as " + myMinutes.ToString().Trim() + " minute(s) ";
                 }
 

@@ -75,7 +75,8 @@ namespace Lokad.Tests
 			var adapter = Adapter(path);
 			adapter.GetSkuNames();
 
-			// beyond 5000 transactions the adapter asks whether to estimate the time first: answer "retrieve"
+			// beyond 5000 transactions the adapter asks whether to estimate the time first, then shows the estimate:
+			// the user takes the first button of each
 			var dialogs = new List<string>();
 			var answer = new Timer {Interval = 200};
 			answer.Tick += (s, e) =>
@@ -83,7 +84,7 @@ namespace Lokad.Tests
 					foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
 					{
 						dialogs.Add(form.GetType().Name);
-						form.DialogResult = DialogResult.No;
+						form.AcceptButton.PerformClick();
 					}
 				};
 			answer.Start();
@@ -97,7 +98,7 @@ namespace Lokad.Tests
 				answer.Dispose();
 			}
 
-			Assert.Equal(new[] {"frmStatusBar"}, dialogs.ToArray());
+			Assert.Equal(new[] {"frmStatusBar", "frmStatusBar"}, dialogs.ToArray());
 			Assert.Equal(30, orders.Length);
 			Assert.Equal(33000, orders.Sum(o => o.Quantity));
 		}
