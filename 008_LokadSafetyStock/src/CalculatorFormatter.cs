@@ -21,7 +21,10 @@ namespace Lokad.SafetyStock
 		/// </summary>
 		public object ParseValue(string columnName, object formattedValue)
 		{
-			var text = Convert.ToString(formattedValue, CultureInfo.CurrentCulture);
+			// a value that is not typed text is already parsed
+			if (!(formattedValue is string))
+				return formattedValue;
+			var text = (string) formattedValue;
 			switch (columnName)
 			{
 				case SkuColumnNames.LeadTime:

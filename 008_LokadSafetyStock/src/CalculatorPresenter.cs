@@ -184,9 +184,13 @@ namespace Lokad.SafetyStock
 
 			configView.BindConnection(_model.LokadSettings.ToConnection());
 			CopyReportSettings(_model.ReportSettings, configView.ReportSettings);
-			configView.AdapterSettings.ConnectionString = _model.AdapterSettings.ConnectionString;
-			configView.AdapterSettings.ConnectionOption = _model.AdapterSettings.ConnectionOption;
-			configView.AdapterFactory = _model.AdapterFactory;
+			// a report with no adapter yet keeps the wizard's defaults
+			if (_model.AdapterFactory != null)
+			{
+				configView.AdapterSettings.ConnectionString = _model.AdapterSettings.ConnectionString;
+				configView.AdapterSettings.ConnectionOption = _model.AdapterSettings.ConnectionOption;
+				configView.AdapterFactory = _model.AdapterFactory;
+			}
 
 			configView.Execute();
 		}

@@ -127,7 +127,7 @@ namespace Lokad.SafetyStock.Windows
 					if (_grid.CurrentCell is DataGridViewCheckBoxCell)
 						_grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
 				};
-			_grid.DataError += (s, e) => { _status.Text = e.Exception.Message; };
+			_grid.DataError += (s, e) => { _status.Text = e.Context + ": " + e.Exception.Message; };
 
 			_problems.Dock = DockStyle.Fill;
 			_problems.HorizontalScrollbar = true;
@@ -231,7 +231,7 @@ namespace Lokad.SafetyStock.Windows
 			catch (FormatException ex)
 			{
 				e.Cancel = true;
-				ShowCellError(e.RowIndex, ex.Message);
+				ShowCellError(e.RowIndex, "Not a number: " + e.FormattedValue);
 				return;
 			}
 			var args = new CalcViewCellValidatingEventArgs(SkuId(e.RowIndex), column, value);
@@ -284,9 +284,15 @@ namespace Lokad.SafetyStock.Windows
 
 		#region ICalculatorView
 
+		/// <summary>
+		/// Queued on the UI thread even from there: the grid is not rebound inside its own events.
+		/// </summary>
 		public void SetDataSource(DataTable table)
 		{
-			Ui(() => _grid.DataSource = table);
+			if (IsHandleCreated)
+				BeginInvoke(new Action(() => _grid.DataSource = table));
+			else
+				_grid.DataSource = table;
 		}
 
 		public DataTable GetDataSource()

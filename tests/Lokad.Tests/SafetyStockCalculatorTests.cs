@@ -200,6 +200,8 @@ namespace Lokad.Tests
 			var views = NewReport(DatabaseType.MySQL);
 			views.Run(v => v.Retrieve());
 			views.Run(v => v.Upload());
+			// a second upload goes to the same dataset
+			views.Run(v => v.Upload());
 			var client = new ForecastingClient(ApiKey, Endpoint.ToString());
 			Assert.Equal(new[] {"LSSC"}, client.ListDatasets().Select(d => d.Name).ToArray());
 

@@ -106,7 +106,8 @@ namespace Lokad.SafetyStock.Async
 
 			try
 			{
-				service.InsertDataset(ds);
+				if (null == originalDataset || datasetIsNew)
+					service.InsertDataset(ds);
 			}
 			catch (InvalidOperationException)
 			{
