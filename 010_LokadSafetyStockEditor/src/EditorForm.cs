@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
@@ -224,7 +225,10 @@ namespace Lokad.SafetyStock.Editor
 		private void EditorForm_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			// Connection string, option and sample values are bound to these settings and are not
-			// written to the XML, so they persist only here.
+			// written to the XML, so they persist only here. Mono writes a setting still at its default
+			// as an empty value (which reads back as 0 or DateTime.MinValue), so each is set first.
+			foreach (SettingsProperty property in Settings.Default.Properties)
+				Settings.Default[property.Name] = Settings.Default[property.Name];
 			Settings.Default.Save();
 		}
 	}
