@@ -43,7 +43,7 @@ namespace Lokad.Windows.SalesForecasting
 		{
 			SalesForecasting.Properties.Settings.Default.LokadUserName = usernameBox.Text;
 			SalesForecasting.Properties.Settings.Default.LokadPassword = passwordBox.Text;
-			SalesForecasting.Properties.Settings.Default.SalesProviderName = SalesProviderFactory.GetSalesProviders()[salesProviderNameBox.SelectedIndex];
+			SalesForecasting.Properties.Settings.Default.SalesProviderName = salesProviderNameBox.SelectedIndex < 0 ? "" : SalesProviderFactory.GetSalesProviders()[salesProviderNameBox.SelectedIndex];
 			SalesForecasting.Properties.Settings.Default.SalesProviderConnectionString = salesProviderConnectionStringBox.Text;
 			SalesForecasting.Properties.Settings.Default.SalesProviderOption = salesProviderOptionBox.Text;
 			SalesForecasting.Properties.Settings.Default.ShowGetStarted = showWindowNextTimeBox.Checked;
