@@ -311,11 +311,12 @@ namespace Lokad.SafetyStock
 
 		void OnWorkCompleted(object sender, WorkCompletedEventArgs e)
 		{
-			if (e.LastError != null)
+			if (e.Canceled || e.LastError != null)
 			{
-				AddProblem(new RuleMessage(sender.GetType().Name, e.Canceled ? RuleLevel.Warn : RuleLevel.Error, e.LastError.Message));
+				var error = e.LastError ?? new WorkFailedException("Operation canceled");
+				AddProblem(new RuleMessage(sender.GetType().Name, e.Canceled ? RuleLevel.Warn : RuleLevel.Error, error.Message));
 				_view.SetProgress(100);
-				_view.SetProgressError(e.LastError);
+				_view.SetProgressError(error);
 				return;
 			}
 			_view.SetProgress(100);

@@ -229,6 +229,20 @@ namespace Lokad.Tests
 			Assert.Contains(views.Problems, p => p.Message == "Operation canceled");
 			Assert.Null(views.LastFullRefresh);
 			Assert.Empty(new ForecastingClient(ApiKey, Endpoint.ToString()).ListDatasets());
+
+			// the export stops before it writes
+			views.OnDescription = text => { };
+			views.Run(v => v.Retrieve());
+			views.Run(v => v.Upload());
+			views.Run(v => v.Download());
+			views.OnProgress = percentage =>
+				{
+					if (percentage == 0)
+						views.Cancel();
+				};
+			views.Run(v => v.Export());
+			Assert.IsType<WorkFailedException>(views.Error);
+			Assert.Equal(DBNull.Value, SkuTables.Scalar(DatabaseType.MySQL, "SELECT reorder_point FROM {0}skus WHERE sku_id = 'A-1'"));
 		}
 
 		[Fact]

@@ -32,6 +32,7 @@ namespace Lokad.Tests.SafetyStock
 		public bool FinishWizard = true;
 		public Func<ManageEventsController, bool> EventsDialog = c => false;
 		public Action<string> OnDescription = text => { };
+		public Action<int> OnProgress = percentage => { };
 
 		public event EventHandler RetrieveInventoryClick = delegate { };
 		public event EventHandler UploadDemandClick = delegate { };
@@ -104,7 +105,7 @@ namespace Lokad.Tests.SafetyStock
 
 		public void SetDataSource(DataTable table) { Table = table; }
 		public DataTable GetDataSource() { return Table; }
-		public void SetProgress(int progressPercentage) { }
+		public void SetProgress(int progressPercentage) { OnProgress(progressPercentage); }
 
 		public void SetProgressDescription(string text)
 		{
