@@ -20,6 +20,7 @@ namespace Lokad.Windows.SalesForecasting
 		SalesDataSource dataSource;
 		LogsForm logsForm = new LogsForm();
 		int startRowIndex;
+		int productCount;
 		bool includeForecasts;
 		bool insufficientSubscriptionPlan;
 
@@ -66,15 +67,17 @@ namespace Lokad.Windows.SalesForecasting
 		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			progressBar.Value = 0;
-			EnableControls(true);
 			if (e.Error != null)
 			{
+				productCount = 0;
+				EnableControls(true);
 				statusLabel.Text = "Failed: " + e.Error.Message;
 				logsForm.AppendLog(e.Error.ToString());
 				return;
 			}
 			if (e.Result == null)
 			{
+				EnableControls(true);
 				statusLabel.Text = "Daily sales uploaded.";
 				logsForm.AppendLog(statusLabel.Text);
 				return;
@@ -86,13 +89,12 @@ namespace Lokad.Windows.SalesForecasting
 			for (int i = 2 + Properties.Settings.Default.LokadPastPeriods; i < salesGrid.Columns.Count; i++)
 				salesGrid.Columns[i].DefaultCellStyle.BackColor = Color.Moccasin;
 
-			int count = dataSource.SelectCount(includeForecasts);
-			statusLabel.Text = string.Format("Products {0}-{1} of {2}", Math.Min(startRowIndex + 1, count), startRowIndex + table.Rows.Count, count);
+			productCount = dataSource.SelectCount(includeForecasts);
+			EnableControls(true);
+			statusLabel.Text = string.Format("Products {0}-{1} of {2}", Math.Min(startRowIndex + 1, productCount), startRowIndex + table.Rows.Count, productCount);
 			if (insufficientSubscriptionPlan)
 				statusLabel.Text += ". Forecasts are not included in your subscription plan.";
 			logsForm.AppendLog(statusLabel.Text);
-			previousButton.Enabled = startRowIndex > 0;
-			nextButton.Enabled = startRowIndex + PageSize < count;
 		}
 
 		private void previousButton_Click(object sender, EventArgs e)
@@ -132,8 +134,8 @@ namespace Lokad.Windows.SalesForecasting
 
 		void EnableControls(bool enabled)
 		{
-			previousButton.Enabled = enabled;
-			nextButton.Enabled = enabled;
+			previousButton.Enabled = enabled && startRowIndex > 0;
+			nextButton.Enabled = enabled && startRowIndex + PageSize < productCount;
 			forecastsButton.Enabled = enabled;
 			uploadButton.Enabled = enabled;
 			getStartedButton.Enabled = enabled;
