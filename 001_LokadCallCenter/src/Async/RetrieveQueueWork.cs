@@ -298,6 +298,10 @@ namespace Lokad.CallCenter.Async
 		/// </summary>
 		void NormalizeQueueDemands()
 		{
+			// A source with no queues has no history to trim or to miss.
+			if (Model.Data.Count == 0)
+				return;
+
 			var maxTime = Model.Data.GetLastPastDemandTime();
 
 		    var fiveMinLogPeriod = maxTime.Floor(Period.FiveMin);
@@ -349,8 +353,8 @@ namespace Lokad.CallCenter.Async
 				}
 			}
             // The run fails only when every queue lacks history; a single empty queue gives a
-            // warning and nothing more, and a source with no queues gives no history to miss.
-            if (data.Count > 0 && missingHistory == data.Count)
+            // warning and nothing more.
+            if (missingHistory == data.Count)
                 throw new Exception("Longer call history is needed for forecasting.");
 		}
 	}
