@@ -290,9 +290,18 @@ namespace Lokad.SafetyStock.Windows
 		public void SetDataSource(DataTable table)
 		{
 			if (IsHandleCreated)
-				BeginInvoke(new Action(() => _grid.DataSource = table));
+				BeginInvoke(new Action(() => Bind(table)));
 			else
-				_grid.DataSource = table;
+				Bind(table);
+		}
+
+		/// <summary>
+		/// Scrolled back to the first column first: a table may have fewer columns than the last.
+		/// </summary>
+		void Bind(DataTable table)
+		{
+			_grid.HorizontalScrollingOffset = 0;
+			_grid.DataSource = table;
 		}
 
 		public DataTable GetDataSource()
