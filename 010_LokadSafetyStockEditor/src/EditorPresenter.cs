@@ -78,6 +78,11 @@ namespace Lokad.SafetyStock.Editor
 		void OnValidateSelectTagsCommand(object sender, EventArgs e)
 		{
 			var table = new TagsTable(GetAdapter());
+			if (!table.Adapter.IsTagsAvailable)
+			{
+				view.SetTagsDataSource(null, NotSupportedButOK);
+				return;
+			}
 			var error = NoQueryError;
 			var definition = table.Adapter.Definition as XmlInventoryAdapterDefinition;
 			var command = definition.SelectTagsCommand ?? new SelectTagsCommand();
@@ -120,6 +125,11 @@ namespace Lokad.SafetyStock.Editor
 		void OnValidateSelectEventsCommand(object sender, EventArgs e)
 		{
 			var table = new EventsTable(GetAdapter());
+			if (!table.Adapter.IsEventsAvailable)
+			{
+				view.SetEventsDataSource(null, NotSupportedButOK);
+				return;
+			}
 			var error = NoQueryError;
 			var definition = table.Adapter.Definition as XmlInventoryAdapterDefinition;
 			var command = definition.SelectEventsCommand ?? new SelectEventsCommand();

@@ -57,7 +57,7 @@ namespace Lokad.Tests
 			var folder = Path.Combine(Path.GetTempPath(), "iatest-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			var shipped = Path.GetDirectoryName(InventoryTables.DefinitionPath(DatabaseType.MySQL));
-			foreach (var file in Directory.GetFiles(shipped, "*InventoryAdapter.xml").Concat(Directory.GetFiles(shipped, "*.ladx")))
+			foreach (var file in Directory.GetFiles(shipped, "*InventoryAdapter.xml").Concat(Directory.GetFiles(shipped, "SafetyStockAdapters.ladx")))
 				File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
 			File.WriteAllText(Path.Combine(folder, "broken.ladx"),
 				"<lokad><lssc-adapters><adapter id='lost' factory='{xmlfactory}' definition='Missing.xml' />" +

@@ -148,6 +148,9 @@ namespace Lokad.Tests
 			model.SelectProductNamesCommand = "";
 			view.Validate("SelectProductNames");
 			Assert.Equal(Optional, view.Message);
+			model.SelectTagsCommand = "";
+			view.Validate("SelectTags");
+			Assert.Equal(Optional, view.Message);
 		}
 	}
 }
