@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Core;
@@ -109,13 +110,25 @@ namespace Excel
 			AddIn addIn = list.Find(a => a.Name == Filename);
 			if (addIn != null)
 				return addIn;
-			bool registered = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetExportedTypes())
-				.Any(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(p => p.Value == Filename));
-			if (!registered)
+			if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => Registers(a, Filename)))
 				throw new COMException("Unable to get the Add property of the AddIns class: no add-in " + Filename);
 			addIn = new AddIn(Filename);
 			list.Add(addIn);
 			return addIn;
+		}
+
+		/// <summary>Whether the assembly holds a class of that ProgID (one that cannot be read holds none).</summary>
+		static bool Registers(Assembly assembly, string progId)
+		{
+			try
+			{
+				return !assembly.IsDynamic && assembly.GetExportedTypes()
+					.Any(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(p => p.Value == progId));
+			}
+			catch (Exception)
+			{
+				return false;
+			}
 		}
 
 		public int Count
