@@ -22,11 +22,11 @@ namespace Lokad.Excel.SalesForecasting
 		const int xlPart = 2;
 
 		/// <summary>
-		/// Starts an Excel of its own; Settings.ExcelApplication names its ProgID (or a .NET type standing in).
+		/// Starts an Excel of its own; Settings.ExcelProgId names its ProgID (or a .NET type standing in).
 		/// </summary>
 		public static object InitExcelApplication()
 		{
-			string name = Settings.Default.ExcelApplication;
+			string name = Settings.Default.ExcelProgId;
 			Type type = Type.GetType(name) ?? Type.GetTypeFromProgID(name, true);
 			return Activator.CreateInstance(type);
 		}

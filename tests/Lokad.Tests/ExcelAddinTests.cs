@@ -254,7 +254,7 @@ namespace Lokad.Tests
 		[Fact]
 		public void The_installer_adds_the_add_in_to_Excel_under_its_ProgId_and_installs_it()
 		{
-			AddinSettings.Default["ExcelApplication"] = "Excel.Application, Excel";
+			AddinSettings.Default["ExcelProgId"] = "Excel.Application, Excel";
 			new AutomationAddinInstaller().Install(new Hashtable());
 			global::Excel.AddIn added = new global::Excel.Application().AddIns["Lokad.Excel.SalesForecasting.AddinImpl"];
 			Assert.NotNull(added);

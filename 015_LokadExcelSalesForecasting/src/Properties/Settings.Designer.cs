@@ -146,8 +146,8 @@ namespace Lokad.Excel.SalesForecasting.Properties {
 		[global::System.Configuration.ApplicationScopedSettingAttribute()]
 		[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 		[global::System.Configuration.DefaultSettingValueAttribute("Excel.Application")]
-		public string ExcelApplication {
-			get { return ((string)(this["ExcelApplication"])); }
+		public string ExcelProgId {
+			get { return ((string)(this["ExcelProgId"])); }
 		}
 	}
 }
