@@ -1,3 +1,5 @@
+// Stands in for the legacy part of the forecasting service's client library (Lokad.Api.Legacy): the account
+// the Safety Stock wizard yields and the rule that checks it.
 using System;
 using Lokad.Rules;
 
