@@ -57,9 +57,11 @@ namespace Lokad.Excel.SalesForecasting
 			return Convert.ToString(BindingHelper.GetProperty(range, Excel.Range.Properties.Formula));
 		}
 
+		/// <summary>The cell's absolute address with its sheet, e.g. Sheet1!$B$3.</summary>
 		public static string GetFullFormulaAddress(object range)
 		{
-			return Convert.ToString(BindingHelper.GetProperty(range, Excel.Range.Properties.Address));
+			object worksheet = BindingHelper.GetProperty(range, "Worksheet");
+			return BindingHelper.GetProperty(worksheet, "Name") + "!" + BindingHelper.GetProperty(range, Excel.Range.Properties.Address);
 		}
 
 		public static bool IsForecastSalesFunction(string formula)

@@ -91,7 +91,7 @@ namespace Lokad.Tests
 			excel.Worksheets[2].Range("A1").Formula = "=SUM(B1:B3)";
 			string[] statuses = null;
 			Click(excel, "Retrieve", AtEnd(w => statuses = Statuses(w)));
-			Assert.Equal(new[] { "$A$1 Done", "$C$5 Done" }, statuses.OrderBy(s => s).ToArray());
+			Assert.Equal(new[] { "Sheet1!$A$1 Done", "Sheet2!$C$5 Done" }, statuses.OrderBy(s => s).ToArray());
 
 			// the last three days: Alpha sold two days ago, Beta one and three days ago; no forecast asked
 			string[] cells = Cells(excel.Worksheets[1]);
@@ -115,8 +115,8 @@ namespace Lokad.Tests
 				statuses = Statuses(w);
 				errors = Find<ListView>(w, "errorsListCtrl").Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
 			}));
-			Assert.Equal(new[] { "$A$20 Error", "$A$30 Error", "$A$1 Done" }, statuses);
-			Assert.Equal("$A$20 " + Resources.Lokad_Authentication_Failed_Msg, errors[0]);
+			Assert.Equal(new[] { "Sheet1!$A$20 Error", "Sheet1!$A$30 Error", "Sheet1!$A$1 Done" }, statuses);
+			Assert.Equal("Sheet1!$A$20 " + Resources.Lokad_Authentication_Failed_Msg, errors[0]);
 			Assert.Contains("authentication failed", errors[0]);
 			Assert.Contains("Unknown sales provider: NoSuchProvider", errors[1]);
 
@@ -133,7 +133,7 @@ namespace Lokad.Tests
 			Click(excel, "Upload", AtEnd(w => { }));
 			string[] statuses = null;
 			Click(excel, "Download", AtEnd(w => statuses = Statuses(w)));
-			Assert.Equal(new[] { "$B$3 Done" }, statuses);
+			Assert.Equal(new[] { "Sheet1!$B$3 Done" }, statuses);
 
 			string[] cells = Cells(excel.Worksheets[1]);
 			Assert.Equal(1 + 7 + 2 * 7, cells.Length);
@@ -159,14 +159,14 @@ namespace Lokad.Tests
 				}));
 			Assert.Equal(new[] { Resources.DetailsShowCaption, "True" }, details);
 			string copied = Clipboard.GetText();
-			Assert.Contains("Formula in cell: $A$20\r\n" + Resources.Lokad_Authentication_Failed_Msg, copied);
+			Assert.Contains("Formula in cell: Sheet1!$A$20\r\n" + Resources.Lokad_Authentication_Failed_Msg, copied);
 			Assert.Equal(3, copied.Split(new[] { "=====" }, StringSplitOptions.None).Length / 2);
 
 			for (int row = 1; row <= 3; row++)
 				excel.Worksheets[1].Range("A" + row * 10).Formula = Formula("demo");
 			string[] statuses = null;
 			Click(excel, "Download", f => f is TaskProgressForm && Press(f, "btnCancel"), AtEnd(w => statuses = Statuses(w)));
-			Assert.Equal("$A$30 Stopped", statuses.Last());
+			Assert.Equal("Sheet1!$A$30 Stopped", statuses.Last());
 			Assert.DoesNotContain(Cells(excel.Worksheets[1]), c => c.StartsWith("A31"));
 		}
 
