@@ -35,6 +35,7 @@ namespace Lokad.Tests
 		public void Dispose()
 		{
 			Environment.SetEnvironmentVariable("LOKAD_FORECASTING_STORE", null);
+			Directory.Delete(_folder, true);
 		}
 
 		/// <summary>

@@ -573,8 +573,8 @@ namespace Lokad.CallCenter.Windows
 			// bind servers
 			var items = new[]
 			{
-				new UriViewBinding("Production Service", new Uri("https://api.lokad.com/forecasting3.svc")),
-				new UriViewBinding("Sandbox Service", new Uri("https://sandbox-api.lokad.com/forecasting3.svc")),
+				new UriViewBinding("Production Service", new Uri(Properties.Settings.Default.ProductionServiceUrl)),
+				new UriViewBinding("Sandbox Service", new Uri(Properties.Settings.Default.SandboxServiceUrl)),
 			};
 
 			// The list is rebuilt on every bind and reset to the first entry, so the production

@@ -45,5 +45,23 @@ namespace Lokad.CallCenter.Windows.Properties {
                 this["DisplayConfigFormAtStartup"] = value;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://api.lokad.com/forecasting3.svc")]
+        public string ProductionServiceUrl {
+            get {
+                return ((string)(this["ProductionServiceUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://sandbox-api.lokad.com/forecasting3.svc")]
+        public string SandboxServiceUrl {
+            get {
+                return ((string)(this["SandboxServiceUrl"]));
+            }
+        }
     }
 }
