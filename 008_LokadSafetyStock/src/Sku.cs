@@ -53,7 +53,7 @@ namespace Lokad.SafetyStock
 		/// </summary>
 		public double? Mape
 		{
-			get { return _futureDemand.Length == 0 ? (double?) null : _futureDemand[0].Accuracy; }
+			get { return _futureDemand.Length == 0 ? (double?) null : 1 - _futureDemand[0].Accuracy; }
 		}
 
 		public double? StockOnHand { get; set; }

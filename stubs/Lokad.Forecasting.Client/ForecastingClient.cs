@@ -136,7 +136,7 @@ namespace Lokad.Forecasting.Client
 							{
 								Name = s.Name,
 								Values = SeasonalAverage.Forecast(history, Season(period), file.Dataset.Horizon)
-									.Select((v, k) => new ForecastValue { Time = add(next, k), Value = v, Accuracy = error })
+									.Select((v, k) => new ForecastValue { Time = add(next, k), Value = v, Accuracy = 1 - error })
 									.ToArray()
 							};
 					})

@@ -33,8 +33,8 @@ namespace Lokad.Forecasting.Client
 		public string[] Tags { get; set; }
 	}
 
-	/// <summary>A forecast value; <see cref="Accuracy"/> is the model's mean absolute percentage error
-	/// over the serie's history (as a fraction; the callers read it as the forecast's error).</summary>
+	/// <summary>A forecast value; <see cref="Accuracy"/> is one less the model's mean absolute percentage error
+	/// over the serie's history (as a fraction).</summary>
 	public class ForecastValue
 	{
 		public DateTime Time { get; set; }

@@ -179,7 +179,7 @@ namespace Lokad.Tests
 			Assert.Equal(new[] { 1.0, 2, 3 }, forecast.Values.Select(v => v.Value));
 			Assert.Equal(start.AddDays(14), forecast.Values[0].Time);
 			// first week: each day against the mean of the days before it (error 1/2 on six days), second week exact
-			Assert.Equal(3.0 / 13, forecast.Values[0].Accuracy, 10);
+			Assert.Equal(1 - 3.0 / 13, forecast.Values[0].Accuracy, 10);
 
 			client.DeleteDatasetAndWait("l3c0");
 			Assert.Empty(client.ListDatasets());
