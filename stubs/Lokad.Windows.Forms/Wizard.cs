@@ -47,7 +47,7 @@ namespace Lokad.Windows.Forms
 
 		Button AddButton(string text, System.EventHandler click)
 		{
-			var button = new Button { Text = text, Size = new Size(75, 23) };
+			var button = new Button { Text = text, Size = new Size(75, 23), AutoSize = true };
 			button.Click += click;
 			return button;
 		}
