@@ -127,7 +127,7 @@ namespace Lokad.Tests
 
 			var factories = BootstrapLoader.LoadFromFolder(scope, folder).ToArray();
 
-			Assert.Equal(new[] {"tsv", "mysql", "postgresql"}, factories.Select(f => f.UniqueIdentifier).ToArray());
+			Assert.Equal(new[] {"tsv", "mysql", "postgresql", "excel"}, factories.Select(f => f.UniqueIdentifier).ToArray());
 			Assert.IsType<TsvCallLogsAdapterFactory>(factories[0]);
 			Assert.Equal("PostgreSQL database", factories[2].Definition.DisplayName);
 			Assert.Equal(CallCenterTables.DefinitionPath(DatabaseType.PostgreSQL),

@@ -67,7 +67,8 @@ namespace Lokad.Tests
 
 			var factories = BootstrapLoader.LoadFromFolder(scope, folder).ToArray();
 
-			Assert.Equal(new[] {"mysql:MySQL / MariaDB database", "postgresql:PostgreSQL database"},
+			Assert.Equal(new[] {"mysql:MySQL / MariaDB database", "postgresql:PostgreSQL database",
+				"excel:Microsoft Excel workbook", "excel-horizontal:Microsoft Excel workbook, dates as columns"},
 				factories.Select(f => f.UniqueIdentifier + ":" + f.Definition.DisplayName).ToArray());
 			var adapter = (XmlInventoryAdapter) factories[1].GetInventoryAdapter(new InventoryAdapterSettings("Host=127.0.0.1", null));
 			Assert.Equal(DatabaseType.PostgreSQL, adapter.Definition.DatabaseType);
