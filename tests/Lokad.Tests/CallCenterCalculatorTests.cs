@@ -149,6 +149,67 @@ namespace Lokad.Tests
 			Assert.Equal(ApiKey, _view.AskFeedbackContext().Value.Password);
 		}
 
+		[Fact]
+		public void Test_connection_reports_failure_without_a_key_and_success_with_one()
+		{
+			CallCenterData.Factory("tsv");
+			string[] failure = null, success = null;
+			Exception error = null;
+			using (var owner = new ReportForm())
+			using (var wizardForm = new ConfigForm(owner))
+			{
+				((ICalcConfigView) wizardForm).BindConnection(new ServiceConnection("user", "", new Uri(Endpoint)));
+				wizardForm.Shown += (s, e) => wizardForm.BeginInvoke(new Action(() =>
+					{
+						try
+						{
+							failure = TestConnection(wizardForm);
+							Field<TextBox>(wizardForm, "_password").Text = ApiKey;
+							success = TestConnection(wizardForm);
+						}
+						catch (Exception ex)
+						{
+							error = ex;
+						}
+						wizardForm.Close();
+					}));
+				wizardForm.ShowDialog();
+			}
+			Assert.Null(error);
+			Assert.Equal(new[] {"Failure! Invalid API key", "Error"}, failure.Take(2).ToArray());
+			Assert.Equal("Success", success[0]);
+			Assert.StartsWith("Connecting to ", success[2]);
+		}
+
+		/// <summary>
+		/// Clicks "Test Connection" and closes the progress dialog once its status is final:
+		/// gives the status, then the level and text of the listed message.
+		/// </summary>
+		static string[] TestConnection(ConfigForm form)
+		{
+			string[] shown = null;
+			var until = DateTime.Now.AddSeconds(30);
+			using (var timer = new Timer {Interval = 50})
+			{
+				timer.Tick += (s, e) =>
+					{
+						var view = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<Lokad.Client.Forms.ProcessView>()).FirstOrDefault();
+						Func<string, object> field = name => typeof(Lokad.Client.Forms.ProcessView).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+						if (view == null || DateTime.Now < until && (!((Button) field("_close")).Enabled || !((Label) field("_status")).Text.StartsWith("Success") && !((Label) field("_status")).Text.StartsWith("Failure")))
+							return;
+						timer.Stop();
+						((Button) field("_close")).Enabled = true;
+						shown = new[] {((Label) field("_status")).Text}
+							.Concat(((ListView) field("_list")).Items.Cast<ListViewItem>().SelectMany(i => new[] {i.ImageKey, i.Text})).ToArray();
+						((Button) field("_close")).PerformClick();
+					};
+				timer.Start();
+				typeof(ConfigForm).GetMethod("testLokadConnectionButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] {null, EventArgs.Empty});
+			}
+			Assert.Equal(3, shown.Length);
+			return shown;
+		}
+
 		static T Field<T>(ConfigForm form, string name)
 		{
 			return (T) typeof(ConfigForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);

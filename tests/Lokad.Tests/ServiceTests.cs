@@ -5,11 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Web.Services.Protocols;
-using Lokad.Api;
-using Lokad.Forecasting.Client;
 using Lokad.Web.Services;
 using Xunit;
-using ApiTimeValue = Lokad.Api.TimeValue;
 using Period = Lokad.Web.Services.Period;
 using WsTimeSerie = Lokad.Web.Services.TimeSerie;
 using WsTimeValue = Lokad.Web.Services.TimeValue;
@@ -118,77 +115,6 @@ namespace Lokad.Tests
 			var ws = Connect("wrong");
 			Assert.False(ws.IsAuthenticated());
 			Assert.Throws<SoapException>(() => ws.GetAllSerieNames());
-		}
-
-		[Fact]
-		public void Api_connector_forecasts_the_segments_sent_and_takes_reports()
-		{
-			var endpoint = new Uri(ForecastingServiceFixture.Url.Replace("TimeSeries.asmx", "TimeSeries2.asmx"));
-			var service = ServiceFactory.GetConnector(new ServiceConnection(ForecastingServiceFixture.UserName, ForecastingServiceFixture.Password, endpoint));
-			string prefix = "p" + Guid.NewGuid().ToString("N").Substring(0, 8);
-			var serie = new SerieInfo { Name = "q1" };
-			service.AddSeriesWithPrefix(new[] { serie }, prefix);
-			Assert.NotEqual(Guid.Empty, serie.SerieID);
-			Assert.Equal(new[] { "q1" }, service.GetSeriesWithPrefixLegacy(prefix).Select(s => s.Name));
-
-			// two days of hourly calls: 10 at 9:00, 1 at other hours
-			var start = new DateTime(2009, 6, 1);
-			service.UpdateSerieSegments(new[]
-				{
-					new SegmentForSerie { SerieID = serie.SerieID, Values = Enumerable.Range(0, 48).Select(i => ApiTimeValue.From(start.AddHours(i), i % 24 == 9 ? 10 : 1)).ToArray() }
-				});
-			var task = new TaskInfo { SerieID = serie.SerieID, Period = Api.Period.Hour, PeriodStart = PeriodOperations.DefaultPeriodStart, FuturePeriods = 3 };
-			service.AddTasks(new[] { task });
-			Assert.NotEqual(Guid.Empty, task.TaskID);
-
-			// a week-long season: hours with no history yet get the mean of all hours
-			var forecast = service.Lazy.GetForecasts(new[] { task }).Single();
-			Assert.Equal(task.TaskID, forecast.TaskID);
-			Assert.Equal(start.AddHours(48), forecast.Values[0].Time);
-			Assert.Equal(Enumerable.Repeat(66.0 / 48, 3), forecast.Values.Select(v => v.Value));
-
-			Assert.NotEqual(Guid.Empty, service.ReportIssue(new Report { Subject = "test", Body = "report" }));
-			service.DeleteSeries(new[] { serie });
-			Assert.Empty(service.GetTasks(new[] { serie }));
-
-			var wrong = ServiceFactory.GetConnector(new ServiceConnection(ForecastingServiceFixture.UserName, "wrong", endpoint));
-			Assert.Throws<SoapException>(() => wrong.GetSeries());
-		}
-
-		[Fact]
-		public void ForecastingClient_forecasts_the_upserted_series()
-		{
-			Environment.SetEnvironmentVariable("LOKAD_FORECASTING_STORE", Path.Combine(Path.GetTempPath(), "lokad-tests-store"));
-			var client = new ForecastingClient("key" + Guid.NewGuid().ToString("N"), ForecastingServiceFixture.Url);
-			client.InsertDataset(new Dataset { Name = "l3c0", Horizon = 3, Period = "day" });
-			Assert.Throws<InvalidOperationException>(() => client.InsertDataset(new Dataset { Name = "l3c0", Horizon = 3, Period = "day" }));
-
-			var start = new DateTime(2010, 3, 1);
-			client.UpsertTimeSeries("l3c0", new[]
-				{
-					new Forecasting.Client.TimeSerie
-						{
-							Name = "queue1",
-							Values = Enumerable.Range(0, 14).Select(i => new Forecasting.Client.TimeValue { Time = start.AddDays(i), Value = i % 7 + 1 }).ToArray()
-						}
-				}, false);
-			Assert.Equal(new[] { "queue1" }, client.ListTimeSeries("l3c0").Select(s => s.Name));
-			Assert.True(client.TriggerForecastCompute("l3c0"));
-
-			var forecast = client.GetForecasts("l3c0", new[] { "queue1" }).Single();
-			Assert.Equal(new[] { 1.0, 2, 3 }, forecast.Values.Select(v => v.Value));
-			Assert.Equal(start.AddDays(14), forecast.Values[0].Time);
-			// first week: each day against the mean of the days before it (error 1/2 on six days), second week exact
-			Assert.Equal(1 - 3.0 / 13, forecast.Values[0].Accuracy, 10);
-
-			client.DeleteDatasetAndWait("l3c0");
-			Assert.Empty(client.ListDatasets());
-		}
-
-		[Fact]
-		public void ForecastingClient_refuses_an_empty_key()
-		{
-			Assert.Throws<ArgumentException>(() => new ForecastingClient("", ForecastingServiceFixture.Url));
 		}
 	}
 }

@@ -24,6 +24,9 @@ namespace Lokad.Client.Async
 		public IProcessContext Do<T>(Func<IProcessContext, T> work, Action<IProcessContext, ProcessResult<T>> done)
 		{
 			var context = new ProcessContext(_view);
+			// Called from a running message loop, the caller resets and shows the view before that
+			// loop pumps again: the work waits for it, so its messages land on the view shown.
+			var caller = System.Windows.Forms.Application.MessageLoop ? SynchronizationContext.Current : null;
 			_view.Invoke(() =>
 				{
 					_view.EnableCloseButton(false);
@@ -32,6 +35,8 @@ namespace Lokad.Client.Async
 
 			var thread = new Thread(() =>
 				{
+					if (caller != null)
+						caller.Send(s => { }, null);
 					ProcessResult<T> result;
 					try
 					{
