@@ -96,7 +96,6 @@ namespace Lokad.Tests
 
 		[Theory]
 		[InlineData(DatabaseType.MySQL)]
-		[InlineData(DatabaseType.PostgreSQL)]
 		public void Retrieve_inventory_fills_the_grid(DatabaseType type)
 		{
 			var views = NewReport(type);

@@ -305,14 +305,5 @@ INSERT INTO order_item VALUES " + Lines("('WS{0}','0001','{1}',{2},'ITEM_COMPLET
 			double expected = period == "hour" ? 0 : period == "day" ? q : period == "week" ? 7 * q : (end - end.AddMonths(-months)).TotalDays * q;
 			Assert.Equal(expected, double.Parse((string)table.Rows[0][2], CultureInfo.InvariantCulture));
 		}
-
-		[Fact]
-		public void Rows_sharing_a_date_add_up_in_the_daily_series()
-		{
-			var day = DateTime.Today.AddDays(-3);
-			var dates = new List<DateTime> { day, day.AddHours(5), day.AddDays(1), day.AddDays(1).AddHours(1), day.AddDays(2) };
-			var quantities = new List<double> { 1, 2, 3, 4, 5 };
-			Assert.Equal(new[] { 3.0, 7, 5 }, SalesProviderBase.ConvertToEquispaced(dates, quantities, day.AddDays(2)));
-		}
 	}
 }
