@@ -171,9 +171,9 @@ INSERT INTO jos_vm_order_item SELECT d.seq * 100 + p.seq, p.seq, CONCAT('SKU-', 
 				var logs = Field<LogsForm>(form, "logsForm");
 				Field<Button>(form, "logsButton").PerformClick();
 				var logsBox = (TextBox)logs.Controls["logsBox"];
-				Pump(() => logsBox.Text.Contains("Loading sales and forecasts"));
-				var entries = logsBox.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Where(l => !l.StartsWith("=====")).ToArray();
-				Assert.Equal(new[] { "Products 1-50 of 55", "Loading sales and forecasts...", "Daily sales uploaded.", "Uploading daily sales...", "Products 1-50 of 55", "Loading sales..." }, entries);
+				Func<string[]> entries = () => logsBox.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Where(l => !l.StartsWith("=====")).ToArray();
+				Pump(() => entries().Length >= 6);
+				Assert.Equal(new[] { "Products 1-50 of 55", "Loading sales and forecasts...", "Daily sales uploaded.", "Uploading daily sales...", "Products 1-50 of 55", "Loading sales..." }, entries());
 				logs.Close();
 				Assert.False(logs.IsDisposed);
 			}
