@@ -269,6 +269,9 @@ namespace Lokad.Tests
 			views.Edit("B-2", SkuColumnNames.IsForecasted, false);
 			Assert.False((bool) views.Row("B-2")[SkuColumnNames.IsForecasted]);
 			Assert.True(views.IsChanged);
+			// a SKU left out of the forecasts is no longer sent
+			views.Run(v => v.Upload());
+			Assert.Equal(new[] {"A1", "C3"}, new ForecastingClient(ApiKey, Endpoint.ToString()).ListTimeSeries("LSSC").Select(t => t.Name).ToArray());
 		}
 
 		[Fact]

@@ -32,6 +32,8 @@ namespace Lokad.SafetyStock.Async
 
 			var skus = CalculatorWork.SkuCollection.ToArray();
 			ThrowIfSelectionsAreInvalid(skus);
+			// Only the SKUs to be forecasted are sent.
+			skus = skus.Where(s => s.IsForecasted).ToArray();
 
 			var service = _settings.GetClient();
 			var reportEndDate = CalculatorWork.SkuCollection.GetLastPastDemandTime();
