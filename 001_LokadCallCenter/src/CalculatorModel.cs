@@ -141,11 +141,11 @@ namespace Lokad.CallCenter
 			{
 				pastPoints = new List<DateTime>();
 
-                // Adding a day before flooring to the week start means the past columns end at the
-                // week boundary on or after the last past demand day. With PastPeriods 2 this
+                // Adding a day before flooring to the day start means the past columns end at the
+                // day boundary after the last past demand day. With PastPeriods 2 this
                 // gives 14 past days before that boundary.
                 DateTime lastPastDay = queue.GetLastPastDemandTime().AddDays(1);
-			    lastPastDay = PeriodOperations.Floor(lastPastDay, Period.Week, null);
+			    lastPastDay = PeriodOperations.Floor(lastPastDay, Period.Day, null);
 				DateTime dt = lastPastDay.AddDays(-reportSettings.PastPeriods * PeriodsMultiplier);
                 DateTime endPeriod = lastPastDay;
 				while(dt <endPeriod) {

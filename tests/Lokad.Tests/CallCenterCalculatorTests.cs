@@ -322,6 +322,21 @@ namespace Lokad.Tests
 		}
 
 		[Fact]
+		public void Grids_end_the_past_columns_on_the_last_day_with_calls_and_start_the_future_ones_the_day_after()
+		{
+			NewTsvReport();
+			_view.Retrieve();
+			_view.Select("Q1");
+			var volumes = (CallLogsDataTable) _view.CallLogs;
+			var yesterday = volumes.Columns.OfType<PastDemandDataColumn<double>>().Last();
+			var nine = volumes.Rows.Cast<DataRow>().Single(r => ((DateTime) r["Time"]).Hour == 9);
+
+			Assert.Equal(DateTime.Today.AddDays(-1), yesterday.DemandTimePoint);
+			Assert.Equal(2.0 * (10 + 9 % 5 + (int) DateTime.Today.AddDays(-1).DayOfWeek), nine[yesterday]);
+			Assert.Equal(DateTime.Today, volumes.Columns.OfType<FutureDemandDataColumn<double>>().First().DemandTimePoint);
+		}
+
+		[Fact]
 		public void Retrieve_stops_on_a_refused_row_warns_on_a_queue_without_history_and_takes_a_source_without_queues()
 		{
 			NewTsvReport("Q1\t" + DateTime.Today.AddDays(-1).AddHours(9).ToString("yyyy-MM-dd HH:mm") + "\t-5");
