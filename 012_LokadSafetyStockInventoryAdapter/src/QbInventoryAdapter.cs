@@ -3817,7 +3817,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                                 myNewItem.Adjustment_id = myRefNumber.Trim();
                                                 myNewItem.Sku = myFoundInventoryItemSku.Trim();
                                                 myNewItem.Adjustment_date = DateTime.Parse(myEditSequence.Trim());
-                                                myNewItem.Qty = myQty * -1;
+                                                myNewItem.Qty = myQty;
 
                                                 
                                                 myResultQueue.Enqueue(myNewItem);
@@ -4072,7 +4072,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                             myNewItem.Adjustment_id = myRefNumber.Trim();
                                             myNewItem.Sku = myFoundInventoryItemSku.Trim();
                                             myNewItem.Adjustment_date = DateTime.Parse(myEditSequence.Trim());
-                                            myNewItem.Qty = myQty * -1;
+                                            myNewItem.Qty = myQty;
 
                                             
                                             myInventoryAdjustmentQueue.Enqueue(myNewItem);

@@ -67,6 +67,20 @@ namespace Lokad.Tests
 		}
 
 		[Fact]
+		public void Stock_reducing_inventory_adjustments_count_as_demand()
+		{
+			Func<string, string, double, XElement> adjustment = (id, date, difference) => CompanyFile.Txn("InventoryAdjustmentRet", id, date,
+				new XElement("InventoryAdjustmentLineRet", new XElement("ItemRef", new XElement("ListID", "I1")), new XElement("QuantityDifference", difference)));
+			var path = CompanyFile.Write(CompanyFile.Item("I1", "WID", "Widget", "Acme", 5, 0),
+				CompanyFile.Txn("InvoiceRet", "INV1", "2009-01-05", CompanyFile.Line("InvoiceLineRet", "I1", 5)),
+				adjustment("ADJ1", "2009-01-05", -4), adjustment("ADJ2", "2009-01-06", -3), adjustment("ADJ3", "2009-01-07", 10));
+			var adapter = Adapter(path);
+			adapter.GetSkuNames();
+
+			Assert.Equal(new[] {"I1 01-05 9", "I1 01-06 3"}, Orders(adapter.GetOrders(0, 100, January, February, new TrackScope())));
+		}
+
+		[Fact]
 		public void Adapter_counts_more_than_32767_transactions()
 		{
 			var invoices = Enumerable.Range(0, 33000).Select(i => CompanyFile.Txn("InvoiceRet", "T" + i,
