@@ -11,7 +11,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
     {
         public override IInventoryAdapter GetInventoryAdapter(InventoryAdapterSettings settings)
         {
-            QbInventoryAdapter result = new QbInventoryAdapter(null, settings);
+            QbInventoryAdapter result = new QbInventoryAdapter(Definition, settings);
             result.QbXmlVersion = QbXmlVersion;
             return result;
         }

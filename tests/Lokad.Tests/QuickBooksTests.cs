@@ -81,6 +81,22 @@ namespace Lokad.Tests
 		}
 
 		[Fact]
+		public void A_long_retrieval_names_the_QuickBooks_adapter_in_its_problem_report()
+		{
+			var factory = BootstrapLoader.LoadFromFiles(new TrackScope(), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Adapters", "QuickBooksAdapters.ladx")).First();
+			var model = new CalculatorModel {AdapterFactory = factory, AdapterSettings = new InventoryAdapterSettings(CompanyFile.Write())};
+			var problems = new List<RuleMessage>();
+			model.WorkProblemDetected += problems.Add;
+			var work = Activator.CreateInstance(typeof(CalculatorModel).Assembly.GetType("Lokad.SafetyStock.Async.RetrieveInventoryWork"), model);
+
+			// the work reports a retrieval of 30 minutes or more as a problem
+			work.GetType().GetMethod("ReportProblemIfNeeded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(work, new object[] {TimeSpan.FromMinutes(31)});
+
+			Assert.Contains("Display name: QuickBooks (generic)", problems.Single().Message);
+		}
+
+		[Fact]
 		public void Adapter_counts_more_than_32767_transactions()
 		{
 			var invoices = Enumerable.Range(0, 33000).Select(i => CompanyFile.Txn("InvoiceRet", "T" + i,
