@@ -17,7 +17,7 @@ namespace Lokad.CallCenter.Validators
 				StringIsNotEmptyValidator.Fail.Validate(lokadSettings.UserName),
 				StringIsNotEmptyValidator.Fail.Validate(lokadSettings.UserPassword),
 				StringIsNotEmptyValidator.Fail.Validate(wsdlUrl),
-                StringIsNotEmptyValidator.Fail.Validate(lokadSettings.SeriePrefix),
+                StringIsNotEmptyValidator.Fail.Validate(lokadSettings.Prefix),
 		        StringIsNotEmptyValidator.Fail.Validate(lokadSettings.TaskName)
 				);
 		}
