@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using Lokad.Api;
 using Lokad.Client.Async;
@@ -34,12 +35,20 @@ namespace Lokad.Client.Example
 			var cacheFile = args.Length > 3 ? args[3] : Path.Combine(Path.GetTempPath(), "Lokad.Client.Example.cache.xml");
 			var options = new TaskOptions(new Guid("5e1f3a2b-0000-4000-8000-000000000001"), "EXMPL", Period.Day, 7, new DateTime(2009, 1, 1));
 
-			Console.WriteLine("First run, 60 days, no cache");
-			var first = Sync(service, Series(60), options, Maybe<CachedTask>.Empty);
-			Save(cacheFile, first);
+			try
+			{
+				Console.WriteLine("First run, 60 days, no cache");
+				var first = Sync(service, Series(60), options, Maybe<CachedTask>.Empty);
+				Save(cacheFile, first);
 
-			Console.WriteLine("Second run, 65 days, from the cache in " + cacheFile);
-			Sync(service, Series(65), options, Load(cacheFile));
+				Console.WriteLine("Second run, 65 days, from the cache in " + cacheFile);
+				Sync(service, Series(65), options, Load(cacheFile));
+			}
+			catch (SoapException ex)
+			{
+				Console.WriteLine("Refused by the service: " + ex.Message);
+				return 1;
+			}
 			return 0;
 		}
 

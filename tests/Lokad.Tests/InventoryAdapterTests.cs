@@ -70,6 +70,8 @@ namespace Lokad.Tests
 			Assert.Equal(new[] {"mysql:MySQL / MariaDB database", "postgresql:PostgreSQL database",
 				"excel:Microsoft Excel workbook", "excel-horizontal:Microsoft Excel workbook, dates as columns"},
 				factories.Select(f => f.UniqueIdentifier + ":" + f.Definition.DisplayName).ToArray());
+			// the wizard shows the connection option (lssc_=prefix_) of the database definitions only
+			Assert.Equal(new[] {true, true, false, false}, factories.Select(f => f.Definition.IsConnectionOptionRequired).ToArray());
 			var adapter = (XmlInventoryAdapter) factories[1].GetInventoryAdapter(new InventoryAdapterSettings("Host=127.0.0.1", null));
 			Assert.Equal(DatabaseType.PostgreSQL, adapter.Definition.DatabaseType);
 			Assert.Contains(errors, e => e.Contains("File not found: Missing.xml"));
