@@ -12,8 +12,6 @@ namespace Lokad.Tests
 	public sealed class ForecastingServiceFixture : IDisposable
 	{
 		public static readonly string Url = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("FORECASTING_PORT") ?? "18090") + "/TimeSeries.asmx";
-		public const string UserName = "demo@example.com";
-		public const string Password = "demo";
 		readonly bool _started;
 
 		public ForecastingServiceFixture()
