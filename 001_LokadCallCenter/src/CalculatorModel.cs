@@ -192,7 +192,7 @@ namespace Lokad.CallCenter
 						if(futureValue != null)
 							SetFutureDemand(row, date, TimeValue.From(timeIndex, futureValue.Value));
 						else
-							SetFutureDemand(row, date, new TimeValue());
+							SetFutureDemand(row, date, TimeValue.From(timeIndex, 0));
 					}
 
 					result.Rows.Add(row);
