@@ -120,6 +120,7 @@ namespace Lokad.CallCenter
 	        // An empty store path makes the next Save ask for a file instead of overwriting the
 	        // last one.
 	        _storeView.LastStorePath = "";
+	        _storeView.IsChanged = false;
 
 			// A new model has no adapter or connection, so the configuration wizard opens at once.
 			ICalcConfigView calcConfigView = _view.CreateConfigurator();
