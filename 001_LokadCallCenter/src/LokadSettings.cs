@@ -27,6 +27,7 @@ namespace Lokad.CallCenter
 			Prefix = settings.Prefix;
 			TaskName = settings.TaskName;
 			LastUploadedPastDemand = settings.LastUploadedPastDemand;
+			LastFullRefresh = settings.LastFullRefresh;
 		}
 
 		public object Clone()
