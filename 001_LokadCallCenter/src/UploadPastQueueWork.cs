@@ -202,6 +202,7 @@ namespace Lokad.CallCenter
 						var updatedSerie = new TimeSerie(timeSerie.Name, SerieOperations.GetEnd(timeSerie.TimeValues, lokadSettings.LastUploadedPastDemand));
 						if (updatedSerie.TimeValues.Length == 0)
 						{
+							obsoleteAccountSeries.Remove(updatedSerie.Name);
 							continue;
 						}
 
