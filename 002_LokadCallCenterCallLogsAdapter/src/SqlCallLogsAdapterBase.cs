@@ -125,8 +125,11 @@ namespace Lokad.CallCenter.CallLogsAdapter
                     {
                         while (reader.Read())
                         {
-                            var info = new QueueCallLog(CleanForbiddenChars(ToString(reader, 0)), ToDateTime(reader, 1), ToDouble(reader, 2));
-                            queueCalls.Add(info);
+                            if (!(DBNull.Value == reader[0] || DBNull.Value == reader[1] || DBNull.Value == reader[2]))
+                            {
+                                var info = new QueueCallLog(CleanForbiddenChars(ToString(reader, 0)), ToDateTime(reader, 1), ToDouble(reader, 2));
+                                queueCalls.Add(info);
+                            }
                         }
                     }
                 }
