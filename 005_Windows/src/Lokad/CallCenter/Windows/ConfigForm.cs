@@ -86,10 +86,10 @@ namespace Lokad.CallCenter.Windows
 						return 0.0;
 					}
 					double serviceLevel;
-					// Parsed with the current UI culture, so the decimal separator follows that
+					// Parsed with the current culture, so the decimal separator follows that
 					// culture.
 					if (!double.TryParse(formattedPropertyValue.ToString(),
-										 NumberStyles.Number, CultureInfo.CurrentUICulture, out serviceLevel))
+										 NumberStyles.Number, CultureInfo.CurrentCulture, out serviceLevel))
 					{
 						throw new ArgumentException(Properties.Resources.WrongFormat);
 					}
@@ -106,7 +106,7 @@ namespace Lokad.CallCenter.Windows
 					int secondCount;
 					// Only whole seconds are accepted. "90" passes, but a value with a nonzero
 					// fraction fails the int parse and raises WrongFormat.
-					if(!int.TryParse(formattedPropertyValue.ToString(), NumberStyles.Number, CultureInfo.CurrentUICulture, out secondCount))
+					if(!int.TryParse(formattedPropertyValue.ToString(), NumberStyles.Number, CultureInfo.CurrentCulture, out secondCount))
 					{
 						throw new ArgumentException(Properties.Resources.WrongFormat);
 					}
