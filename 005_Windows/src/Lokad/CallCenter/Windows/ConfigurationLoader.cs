@@ -64,6 +64,7 @@ namespace Lokad.CallCenter.Windows
 			// Blocks until the completion callback has set the level; without this wait, show
 			// would still be empty when read.
 			wh.WaitOne();
+			wh.Close();
 
 			var level = show.Value;
 			switch (level)
