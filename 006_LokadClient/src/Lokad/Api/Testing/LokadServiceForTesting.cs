@@ -194,7 +194,7 @@ namespace Lokad.Api.Testing
 			
 			onConnect();
 			onPushData();
-			foreach (var si in series)
+			foreach (var si in serieInfos)
 				Series.Remove(si.SerieID);
 		}
 
