@@ -267,7 +267,10 @@ namespace Lokad.Data
 				{
 					string serieName = taskName.Split('|')[0];
 					string taskDefinitionName = taskName.Split('|')[1];
-					accountSeries[serieName] = taskDefinitionName;
+					string knownTaskName;
+					if (!accountSeries.TryGetValue(serieName, out knownTaskName) ||
+						!settings.TaskName.Equals(knownTaskName))
+						accountSeries[serieName] = taskDefinitionName;
 				}
 			}
 			if (worker != null) worker.ReportProgress(6);
