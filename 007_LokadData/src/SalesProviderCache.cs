@@ -52,6 +52,7 @@ namespace Lokad.Data
     {
       cachedSalesHistory = null;
       cachedTopProducts = null;
+      cachedProviderYesterday = null;
     }
 
     private void GetPageSizeFromProviderAttribute()
@@ -90,6 +91,7 @@ namespace Lokad.Data
       if (cachedSalesHistory == null || !yesterday.Date.Equals(cachedYesterday.Date))
       {
         cachedYesterday = yesterday;
+        cachedSalesHistory = null;
         // If we are on the master list, we do not know how many items we need
         // available, so we set the number of items to available to the maximum in
         // order to get the maximum number of iterations.
@@ -100,7 +102,7 @@ namespace Lokad.Data
           // Notify progress if this is the master list.
           if (worker != null)
           {
-            worker.ReportProgress(100 * i / Math.Min(startIndex + pageSize, productCount));
+            worker.ReportProgress(100 * i / productCount);
           }
 
           var salesHistoryPage = new List<SalesEntry>();
