@@ -168,14 +168,16 @@ namespace Lokad.SafetyStock.Async
 				lock (_progressLock)
 				{
 					CalculatorWork.DoWorkProgress(100);
-					if (exception != null)
+					if (exception == null)
 					{
 						_log.Info("Work completed " + GetType().Name);
 					}
 					_isBusy = false;
 
 					// Raise the WorkCompleted event.
-					WorkCompleted(this, new WorkCompletedEventArgs(_cancellationPending, exception));
+					var handler = WorkCompleted;
+					if (handler != null)
+						handler(this, new WorkCompletedEventArgs(_cancellationPending, exception));
 
 					_cancellationPending = false;
 					_stopwatch.Stop();
