@@ -163,6 +163,7 @@ namespace Lokad.SafetyStock {
 
 					if (accountSeries.ContainsKey(timeSerie.Name)) {
 						var timeSerieUpdated = new TimeSerie(timeSerie.Name, SerieOperations.GetEnd(timeSerie.TimeValues, lokadSettings.LastUploadedPastDemand));
+						obsoleteAccountSeries.Remove(timeSerie.Name); // Serie still belongs to a sku, keep it in the account
 
 						if (timeSerieUpdated.TimeValues.Length > 0) { // if updatedTimeValues not empty
 							// If number of previous updated series + 1 is greater or equal to maxTimeSeries or number of previous updated time values + the number of time values in the current updated series is greater or equal to maxTimeValues then update series and clear timeSeriesUpdated and reset number of previous updated series and time values
