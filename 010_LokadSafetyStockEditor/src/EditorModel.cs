@@ -63,6 +63,10 @@ namespace Lokad.SafetyStock.Editor
 				{
 					Definition.PartnerId = id;
 				}
+				else if (string.IsNullOrWhiteSpace(value))
+				{
+					Definition.PartnerId = null;
+				}
 			}
 		}
 
