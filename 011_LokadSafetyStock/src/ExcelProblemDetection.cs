@@ -132,7 +132,7 @@ namespace Lokad.SafetyStock
 				{
 					scope.Warn("Columns are not consistent (dates should be arranged in " +
 						"ascending order). This might affect the quality of forecasts. " + 
-						"Problem is with column number '{0}' ('{1}')", i + 1, current);
+						"Problem is with column number '{0}' ('{1}')", i + 2, current);
 					scope.Error("Dates should be ordered in Excel.");
 					return;
 				}
