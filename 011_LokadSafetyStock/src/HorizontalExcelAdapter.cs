@@ -50,8 +50,8 @@ namespace Lokad.SafetyStock
 
 					while (reader.Read())
 					{
-						// A row with an empty SKU or an empty first date cell is skipped whole.
-						if (DBNull.Value == reader[0] || DBNull.Value == reader[1])
+						// A row with an empty SKU is skipped whole.
+						if (DBNull.Value == reader[0])
 						{
 							continue;
 						}
