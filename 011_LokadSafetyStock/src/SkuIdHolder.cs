@@ -11,6 +11,7 @@ namespace Lokad.SafetyStock
 	/// </summary>
 	[DebuggerDisplay("{SkuId}")]
 	[Immutable]
+	[Serializable]
 	public class SkuIdHolder : IComparable<SkuIdHolder>, IComparable
 	{
 		readonly string _skuId;
