@@ -24,7 +24,7 @@ namespace Lokad.SafetyStock.Windows {
 			if (textBox == null) return;
 
 			if (textBox.InvokeRequired) {
-				textBox.Invoke(new UpdateTextDelegate(UpdateText), new object[] {text});
+				textBox.BeginInvoke(new UpdateTextDelegate(UpdateText), new object[] {text});
 				return;
 			}
 
