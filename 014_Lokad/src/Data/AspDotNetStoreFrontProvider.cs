@@ -33,7 +33,7 @@ namespace Lokad.Data
         }
 
         /// <summary>
-        /// Rows are numbered by ordered SKU, so a page can split one product across calls, and
+        /// Rows are numbered by ordered SKU, so a page holds whole products, and
         /// products whose name or SKU differ between orders show up as separate groups.
         /// </summary>
         public override int GetDailySales(int pageSize, int startIndex, IList<SalesEntry> salesHistory, out DateTime yesterday)
@@ -59,7 +59,7 @@ from
         cast(OrderedProductName as nvarchar(255)) as [ProductName],
         DATEADD(dd, DATEDIFF(dd, 0, CreatedOn), 0) as [OrderDate],
         Sum(Quantity) as [Quantity],
-        row_number() over (order by OrderedProductSKU) as [RowNumber]
+        dense_rank() over (order by OrderedProductSKU) - 1 as [RowNumber]
     from
         Orders_ShoppingCart
     group by
@@ -74,7 +74,7 @@ where
 order by
 	Sku, OrderDate;
 
-set @RowCount = rowcount_big();
+set @RowCount = (select count(distinct OrderedProductSKU) from Orders_ShoppingCart);
 ", connection);
 
                 // The row range is half-open: rows startIndex up to startIndex + pageSize - 1.
@@ -148,7 +148,7 @@ from
         ProductID
 	) as TotalSales
 order by
-	Quantity, ProductId desc;
+	Quantity desc, ProductId desc;
 
 ", connection);
                 cmd.Parameters.AddWithValue("@TopProductCount", topProductCount);
