@@ -69,7 +69,7 @@ from
 		CSK_Store_Product.productName as [ProductName],
 		DATEADD(dd, DATEDIFF(dd, 0, CSK_Store_Order.orderDate), 0) as [OrderDate],
 		Sum(CSK_Store_OrderItem.quantity) as [Quantity],
-		row_number() over (order by CSK_Store_Product.sku) as [RowNumber]
+		dense_rank() over (order by CSK_Store_Product.sku) - 1 as [RowNumber]
 	from
 		CSK_Store_Product
 	inner join
@@ -92,12 +92,12 @@ where
 order by
 	Sku, OrderDate;
 
-set @RowCount = rowcount_big();
+set @RowCount = (select count(distinct CSK_Store_OrderItem.productID) from CSK_Store_OrderItem);
 ", connection);
 				// Rows from startIndex inclusive to startIndex + pageSize exclusive.
 				command.Parameters.AddWithValue("@FirstRowNumber", startIndex);
 				command.Parameters.AddWithValue("@LastRowNumber", startIndex + pageSize);
-				// Set by rowcount_big() after the select, so it counts this page's rows; readable
+				// Set after the select to the count of products sold; readable
 				// only after the reader closes.
 				command.Parameters.Add("@RowCount", SqlDbType.BigInt);
 				command.Parameters["@RowCount"].Direction = ParameterDirection.Output;
