@@ -58,8 +58,7 @@ namespace Lokad.Data {
 			using(SqlConnection connection = new SqlConnection(_connectionString)) {
 				connection.Open();
 
-				// Row numbers count product-day groups ordered by ItemID, so a page holds whole
-				// days but may split one product across two pages.
+				// Row numbers count products ordered by ItemID, so a page holds whole products.
 				SqlCommand command = new SqlCommand(@"
 select
     ProductId,
@@ -74,7 +73,7 @@ from
 		Items.[Name] as [ProductName],
 		DATEADD(dd, DATEDIFF(dd, 0, Orders.OrderDate), 0) as [OrderDate],
 		Sum(OrderItems.Quantity) as [Quantity],
-		row_number() over (order by Items.ItemID) as [RowNumber]
+		dense_rank() over (order by Items.ItemID) - 1 as [RowNumber]
 	from
 		Items
 	inner join
@@ -94,13 +93,13 @@ where
 order by
 	ProductId, OrderDate;
 
-set @RowCount = rowcount_big();
+set @RowCount = (select count(distinct OrderItems.ItemID) from OrderItems);
 ", connection);
 				// Rows from startIndex inclusive to startIndex + pageSize exclusive; with 0 and 50
 				// the page is rows 0 to 49.
 				command.Parameters.AddWithValue("@FirstRowNumber", startIndex);
 				command.Parameters.AddWithValue("@LastRowNumber", startIndex + pageSize);
-				// Filled by rowcount_big() after the select, so it counts the rows of this page,
+				// Filled after the select with the count of items sold,
 				// and it is readable only once the reader is closed.
 				command.Parameters.Add("@RowCount", SqlDbType.BigInt);
 				command.Parameters["@RowCount"].Direction = ParameterDirection.Output;
@@ -183,7 +182,7 @@ order by
 				using(SqlDataReader reader = command.ExecuteReader()) {
 					List<string> affectedProducts = new List<string>();
 					while(reader.Read()) {
-						affectedProducts.Add(((int)reader["ProductId"]).ToString());
+						affectedProducts.Add(reader["ProductId"].ToString());
 					}
 					return affectedProducts;
 				}
@@ -191,12 +190,11 @@ order by
 		}
 
 		/// <summary>
-		/// ItemID stands in for both ProductId and Sku; the cast requires the column to come back
-		/// as a string.
+		/// ItemID stands in for both ProductId and Sku, read as a string.
 		/// </summary>
 		private SalesEntry GetEntry(SqlDataReader reader) {
 			SalesEntry entry = new SalesEntry();
-			entry.ProductId = (string) reader["ProductId"];
+			entry.ProductId = reader["ProductId"].ToString();
 			entry.ProductName = (string) reader["ProductName"];
 			entry.Sku = entry.ProductId;
 			return entry;
