@@ -67,6 +67,7 @@ namespace Lokad.Data
 
             // Yesterday is floored to the start of its period so the history columns fall on
             // period boundaries.
+            DateTime lastDay = yesterday;
             yesterday = TimeSerieOperations.FloorPeriod(yesterday, Settings.Default.Period, Settings.Default.PeriodStart);
 
             Dictionary<string, double[]> forecasts = new Dictionary<string, double[]>();
@@ -137,7 +138,7 @@ namespace Lokad.Data
 
                 // Daily quantities are placed on a daily series, then summed into the configured
                 // period before being fitted to the columns.
-                TimeValue[] actualValues = TimeSerieOperations.Convert(dates[0], entry.Quantities, Period.Day);
+                TimeValue[] actualValues = TimeSerieOperations.Convert(lastDay.AddDays(1 - entry.Quantities.Length), entry.Quantities, Period.Day);
 
                 actualValues = TimeSerieOperations.Aggregate(actualValues, Settings.Default.Period, Settings.Default.PeriodStart);
 
