@@ -50,8 +50,8 @@ namespace Lokad.Data
             // Equispaced time series
             List<SalesEntry> salesHistory = new List<SalesEntry>();
 
-            // The value is null when the series has no task; when a series has several tasks, the
-            // last one listed wins.
+            // The value is null when the series has no task; when a series has several tasks, this
+            // application's task is kept, otherwise the last one listed wins.
             Dictionary<string, string> accountSeries = new Dictionary<string, string>(); // serieName, taskName
             foreach (string serieName in timeSeries.GetAllSerieNames())
             {
@@ -67,7 +67,12 @@ namespace Lokad.Data
                 {
                     string serieName = seriePlusTaskName.Split('|')[0];
                     string taskName = seriePlusTaskName.Split('|')[1];
-                    accountSeries[serieName] = taskName;
+                    string currentTaskName;
+                    if (!accountSeries.TryGetValue(serieName, out currentTaskName) ||
+                        !Settings.Default.TaskName.Equals(currentTaskName))
+                    {
+                        accountSeries[serieName] = taskName;
+                    }
                 }
             }
 
