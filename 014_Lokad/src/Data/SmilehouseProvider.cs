@@ -53,8 +53,7 @@ namespace Lokad.Data {
 			using(MySqlConnection connection = new MySqlConnection(_connectionString)) {
 				connection.Open();
 
-				// LIMIT pages over product-day rows, not products, so one product can be split
-				// across two pages.
+				// LIMIT pages over distinct products, so all rows of one product stay on one page.
 				MySqlCommand command = new MySqlCommand(@"
 SELECT
     basket.productId AS ProductId,
@@ -68,20 +67,33 @@ INNER JOIN
 	ordr ON basket.orderId = ordr.id
 INNER JOIN
     product ON basket.productId = product.id
+INNER JOIN
+	(SELECT DISTINCT pb.productId FROM basket pb
+	INNER JOIN ordr po ON pb.orderId = po.id
+	INNER JOIN product pp ON pb.productId = pp.id
+	ORDER BY pb.productId
+	LIMIT ?StartIndex, ?PageSize) AS page ON basket.productId = page.productId
 GROUP BY
 	ProductId, OrderDate
 ORDER BY
 	ProductId, OrderDate
-LIMIT
-	?StartIndex, ?PageSize
 ", connection);
 				// MySQL LIMIT takes offset first, then row count.
 				command.Parameters.Add("?StartIndex", startIndex);
 				command.Parameters.Add("?PageSize", pageSize);
-				// This method returns the reader's column count, not a row or product count.
-				int fieldCount = 0;
+				// This method returns the total count of products that have sales.
+				MySqlCommand countCommand = new MySqlCommand(@"
+SELECT
+	COUNT(DISTINCT basket.productId)
+FROM
+    basket
+INNER JOIN
+	ordr ON basket.orderId = ordr.id
+INNER JOIN
+    product ON basket.productId = product.id
+", connection);
+				int fieldCount = Convert.ToInt32(countCommand.ExecuteScalar());
 				using(MySqlDataReader reader = command.ExecuteReader()) {
-					fieldCount = reader.FieldCount;
 					SalesEntry salesEntry = null;
 					List<DateTime> salesDates = new List<DateTime>();
 					List<double> salesQuantities = new List<double>();
