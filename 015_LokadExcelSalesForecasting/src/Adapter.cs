@@ -127,6 +127,7 @@ namespace Lokad.Excel.SalesForecasting
       }
 
       int fileLength = filePath.Length;
+      string activeWorkbookPath = this.activeWorkbookPath;
       int activeWorkbookPathLength = activeWorkbookPath.Length;
 
       int indexWin = 0;
