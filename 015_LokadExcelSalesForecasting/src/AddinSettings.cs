@@ -160,7 +160,7 @@ namespace Lokad.Excel.SalesForecasting {
             if(indexEnd > 0) {
                 formula = formula.Substring(0, indexEnd);
             }
-            string[] parts = formula.Split(',');
+            string[] parts = SplitFormulaArguments(formula);
             if(Utilities.IsArrayEmpty(parts)) {
                 return null;
             }
@@ -182,6 +182,31 @@ namespace Lokad.Excel.SalesForecasting {
             Object[] objectParts = new Object[12];
             parts.CopyTo(objectParts, 0);
             return objectParts;
+        }
+
+        /// <summary>
+        /// Splits on commas that are outside double quotes; a quote opens only at the start of an
+        /// argument and closes only before a comma or the end.
+        /// </summary>
+        private static string[] SplitFormulaArguments(string text) {
+            List<string> result = new List<string>();
+            bool inQuotes = false;
+            int start = 0;
+            for(int i = 0; i < text.Length; i++) {
+                char c = text[i];
+                if(c == '"') {
+                    if(!inQuotes) {
+                        inQuotes = text.Substring(start, i - start).Trim().Length == 0;
+                    } else if(i + 1 == text.Length || text[i + 1] == ',') {
+                        inQuotes = false;
+                    }
+                } else if(c == ',' && !inQuotes) {
+                    result.Add(text.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            result.Add(text.Substring(start));
+            return result.ToArray();
         }
     }
 }
