@@ -41,6 +41,7 @@ namespace Lokad.Excel.SalesForecasting
     /// </summary>
     public override void Install(IDictionary stateSaver)
     {
+      base.Install(stateSaver);
       object excelApplication = null;
       // Any failure, such as Excel not being present, is swallowed, so the setup run itself does
       // not fail.
