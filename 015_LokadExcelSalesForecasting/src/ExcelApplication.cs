@@ -156,6 +156,7 @@ namespace Lokad.Excel.SalesForecasting {
             Graphics g = Graphics.FromImage(bmpPasted);
             btnImage.MakeTransparent(Color.FromArgb(255, 0, 255));
             g.DrawImage(btnImage, 0, 0, 16, 16);
+            g.Dispose();
 
             // put the new image back in the clipboard
             Clipboard.SetDataObject(bmpPasted);
@@ -184,6 +185,7 @@ namespace Lokad.Excel.SalesForecasting {
                 AttachButtonsEvents(mapButtons[ctrl.Tag], false);
             }
 
+            try {
             // Process Event
             if(ctrl.Tag.CompareTo(CommandbarDef.ButtonId.LokadButton) == 0) {
                 OnLokadMain();
@@ -198,10 +200,11 @@ namespace Lokad.Excel.SalesForecasting {
             } else if(ctrl.Tag.CompareTo(CommandbarDef.ButtonId.EditUDFButton) == 0) {
                 OnEditUDF();
             }
-
+            } finally {
             // Attach again the event
             if(mapButtons.ContainsKey(ctrl.Tag)) {
                 AttachButtonsEvents(mapButtons[ctrl.Tag], true);
+            }
             }
         }
 
