@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Forms;
 using Lokad.Excel.SalesForecasting;
 using Lokad.Excel.SalesForecasting.Properties;
@@ -36,9 +37,10 @@ namespace Lokad.Excel.SalesForecasting {
 				formula = string.Empty;
 			}
 			using (new EnableThemingInScope(true)) {
-				var reportForm = new SalesReportForm(application, formula);
-				reportForm.CenterToScreen();
-				ret = reportForm.ShowDialog();
+				using (var reportForm = new SalesReportForm(application, formula)) {
+					reportForm.CenterToScreen();
+					ret = reportForm.ShowDialog();
+				}
 			}
 			return DialogResult.OK == ret;
 		}
@@ -125,7 +127,7 @@ namespace Lokad.Excel.SalesForecasting {
 				return false;
 			}
 			try {
-				Convert.ToDateTime(value);
+				DateTime.ParseExact(value, AddinSettings.GetInstance().ToLokadSettings().DateFormat, CultureInfo.CurrentCulture);
 			}
 			catch {
 				Utilities.DisplayError(Properties.Resources.PeriodStart_incorrect_err);
