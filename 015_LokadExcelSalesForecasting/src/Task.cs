@@ -276,7 +276,10 @@ namespace Lokad.Excel.SalesForecasting
 			}
 			else
 			{
-				lastError = Resources.Lokad_Authentication_Failed_Msg;
+				if (result != TaskResult.Error)
+				{
+					lastError = Resources.Lokad_Authentication_Failed_Msg;
+				}
 				this.TaskFinished(TaskResult.Error, TaskStatus.Authentication);
 			}
 		}
@@ -340,9 +343,9 @@ namespace Lokad.Excel.SalesForecasting
 		/// <param name="status">The status.</param>
 		protected void TaskFinished(TaskResult result, TaskStatus status)
 		{
+			this.result = result;
 			if (TaskFinishedHandler != null)
 			{
-				this.result = result;
 				TaskFinishedHandler.Invoke(this, result, status);
 			}
 		}
