@@ -258,6 +258,10 @@ namespace Lokad.Excel.SalesForecasting
                 return;
             }
 
+            if (!_endState)
+            {
+                btnCancel.DialogResult = DialogResult.OK;
+            }
             SetEndState();
         }
 
