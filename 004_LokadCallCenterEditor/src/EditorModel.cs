@@ -170,14 +170,17 @@ namespace Lokad.CallCenter.Editor
 				return Definition.PartnerId == null ? string.Empty : Definition.PartnerId.ToString();
 			}
 			// Text that does not parse as a 64-bit integer is ignored and the previous id is kept.
-			// For example "12a" leaves the old value, and clearing the box does not reset it to
-			// null.
+			// For example "12a" leaves the old value; clearing the box resets it to null.
 			set
 			{
 				long id;
 				if (Int64.TryParse(value, out id))
 				{
 					Definition.PartnerId = id;
+				}
+				else if (string.IsNullOrWhiteSpace(value))
+				{
+					Definition.PartnerId = null;
 				}
 			}
 		}
