@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using Lokad.Excel.SalesForecasting.Properties;
 using Lokad.Web.Services;
 
@@ -80,7 +81,11 @@ namespace Lokad.Excel.SalesForecasting {
             settings.PastPeriods = Convert.ToInt32(parts[5]);
             settings.FuturePeriods = Convert.ToInt32(parts[6]);
             settings.MaxForecastingTasks = Convert.ToInt32(parts[7]);
-            settings.PeriodStart = Convert.ToDateTime(parts[8].ToString());
+            DateTime periodStart;
+            if(!DateTime.TryParseExact(parts[8].ToString(), Settings.Default.DateFormat, CultureInfo.CurrentCulture, DateTimeStyles.None, out periodStart)) {
+                periodStart = Convert.ToDateTime(parts[8].ToString());
+            }
+            settings.PeriodStart = periodStart;
             settings.TaskName = Settings.Default.TaskName;
             settings.WsPageSize = Settings.Default.WsPageSize;
             return settings;
