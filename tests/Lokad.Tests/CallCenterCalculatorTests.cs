@@ -407,6 +407,26 @@ namespace Lokad.Tests
 		}
 
 		[Fact]
+		public void A_slot_with_a_forecast_but_no_planned_agents_shows_the_agents_needed()
+		{
+			var queue = new CallQueue("Q1")
+			{
+				ServiceLevel = 0.8, AverageSpeedOfAnswer = TimeSpan.FromSeconds(20), AverageCallDuration = TimeSpan.FromSeconds(120),
+				AverageWrapUpDuration = TimeSpan.FromSeconds(10), PastAgentCounts = new Lokad.Api.TimeValue[0],
+				PastCallCounts = new[] {Lokad.Api.TimeValue.From(DateTime.Today.AddDays(-1).AddHours(9), 10)},
+				ForecastedCallCounts = new[] {Lokad.Api.TimeValue.From(DateTime.Today.AddHours(9), 100)},
+				PlannedAgentCounts = new Lokad.Api.TimeValue[0]
+			};
+			var model = new CalculatorModel {ReportSettings = new ReportSettings()};
+			model.Data.Add(queue);
+			var table = model.GetAgentLogsDataTable("Q1");
+			var column = table.Columns.OfType<FutureDemandDataColumn<string>>().Single(c => c.DemandTimePoint == DateTime.Today);
+			var nine = ((string) table.Rows[1][column]).Split('|');
+			Assert.NotEqual("0", nine[0]);
+			Assert.Equal("0", nine[1]);
+		}
+
+		[Fact]
 		public void Full_refresh_retrieves_uploads_waits_downloads_and_shows_the_refresh_date()
 		{
 			NewTsvReport();

@@ -59,6 +59,9 @@ namespace Lokad.Tests
 			var saved = (XmlCallLogsAdapterDefinition) new XmlCallLogsAdapterFactory {DefinitionFilePath = path}.Definition;
 			Assert.Equal("Edited", saved.DisplayName);
 			Assert.Equal(42L, saved.PartnerId);
+			// the optional partner id, cleared, is no longer kept
+			model.PartnerId = "";
+			Assert.Null(model.Definition.PartnerId);
 			Assert.True(saved.SelectQueueCallLogsCommand.IsPagingNotSupported);
 			Assert.Equal(model.Definition.SelectQueueNamesCommand.CommandText, saved.SelectQueueNamesCommand.CommandText);
 			Assert.Equal(model.Definition.SelectEventsCommand.CommandText, saved.SelectEventsCommand.CommandText);

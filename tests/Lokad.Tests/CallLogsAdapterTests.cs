@@ -75,6 +75,8 @@ namespace Lokad.Tests
 		public void Xml_adapter_reads_and_exports_database_tables(DatabaseType type)
 		{
 			CallCenterTables.Create(type, "cclog_");
+			// a row without a call count is skipped, on a page as in a whole read
+			CallCenterTables.Execute(type, "cclog_", "INSERT INTO {0}call_logs VALUES ('Q2', '2009-03-05 09:30:00', NULL)");
 			var adapter = CallCenterTables.Adapter(type, "cclog_");
 
 			Assert.Equal(new[] {"Q1:Sales line", "Q2:Support line"},

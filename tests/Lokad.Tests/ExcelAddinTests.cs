@@ -78,6 +78,43 @@ namespace Lokad.Tests
 		}
 
 		[Fact]
+		public void Tasks_read_a_password_with_a_comma_and_a_quote_and_the_start_in_the_date_format_set()
+		{
+			string format = AddinSettings.Default.DateFormat;
+			AddinSettings.Default["DateFormat"] = "dd/MM/yyyy";
+			try
+			{
+				var settings = Lokad.Excel.SalesForecasting.AddinSettings.GetInstance().ToLokadSettings(Formula("de,\"mo").Replace("2001-01-01", "05/01/2001"));
+				Assert.Equal("de,\"mo", settings.Password);
+				Assert.Equal(3, settings.PastPeriods);
+				Assert.Equal(new DateTime(2001, 1, 5), settings.PeriodStart);
+			}
+			finally
+			{
+				AddinSettings.Default["DateFormat"] = format;
+			}
+		}
+
+		[Fact]
+		public void A_button_whose_action_failed_answers_the_next_click()
+		{
+			// no browser on the PATH: opening the web site fails, at each click
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", Path.Combine(Path.GetTempPath(), "ExcelAddinTests-no-browser"));
+			try
+			{
+				AddinImpl addin;
+				var excel = Load(out addin);
+				Assert.NotNull(Record.Exception(() => Click(excel, "Lokad")));
+				Assert.NotNull(Record.Exception(() => Click(excel, "Lokad")));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+			}
+		}
+
+		[Fact]
 		public void Retrieve_writes_the_sales_history_below_each_formula_of_each_sheet_in_yellow()
 		{
 			AddinImpl addin;

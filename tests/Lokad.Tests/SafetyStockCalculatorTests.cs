@@ -2,12 +2,17 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Lokad.Api.Legacy;
 using Lokad.Client.Events;
 using Lokad.Forecasting.Client;
 using Lokad.SafetyStock;
 using Lokad.SafetyStock.DataSource;
 using Lokad.Tests.SafetyStock;
+using log4net.Appender;
+using log4net.Core;
+using log4net.Layout;
 using Xunit;
 
 namespace Lokad.Tests
@@ -357,6 +362,31 @@ namespace Lokad.Tests
 			// 25 units last two and a half weeks; without stock, none
 			Assert.Equal(TimeSpan.FromDays(17.5), SkuFormulas.GetStockCover(25, weeks));
 			Assert.Equal(TimeSpan.Zero, SkuFormulas.GetStockCover(0, weeks));
+		}
+
+		[Fact]
+		public void A_work_logging_into_the_report_window_does_not_wait_for_the_window()
+		{
+			// the log box of the report window, as App.config and ReportForm join it to log4net
+			Type appenderType = Type.GetType("Lokad.SafetyStock.Windows.TextBoxAppender, Lokad.SafetyStock.Windows", true);
+			var box = new TextBox();
+			Assert.NotEqual(IntPtr.Zero, box.Handle);
+			appenderType.GetProperty("TextBox").SetValue(null, box);
+			try
+			{
+				var appender = (AppenderSkeleton) Activator.CreateInstance(appenderType);
+				appender.Layout = new PatternLayout("%message");
+				var work = new Thread(() => appender.DoAppend(new LoggingEvent(GetType(), null, "work", Level.Info, "Work completed", null))) { IsBackground = true };
+				work.Start();
+				// the window's thread is busy and pumps no message meanwhile
+				Assert.True(work.Join(TimeSpan.FromSeconds(5)));
+				Application.DoEvents();
+				Assert.Equal("Work completed", box.Text);
+			}
+			finally
+			{
+				appenderType.GetProperty("TextBox").SetValue(null, null);
+			}
 		}
 	}
 }

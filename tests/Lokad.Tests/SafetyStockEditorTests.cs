@@ -68,6 +68,9 @@ namespace Lokad.Tests
 			var saved = (XmlInventoryAdapterDefinition) factory.Definition;
 			Assert.Equal("Edited", saved.DisplayName);
 			Assert.Equal(42L, saved.PartnerId);
+			// the optional partner id, cleared, is no longer kept
+			model.PartnerId = "";
+			Assert.Null(model.Definition.PartnerId);
 			Assert.Equal(DatabaseType.PostgreSQL, saved.DatabaseType);
 			Assert.Equal("SELECT sku_id, sku_name FROM lssc_skus ORDER BY sku_id", saved.SelectSkuNamesCommand.CommandText);
 			// an erased optional query is no longer declared

@@ -34,11 +34,9 @@ namespace Lokad.Tests
 				{ "wsUrl", "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("FORECASTING_PORT") ?? "18090") + "/TimeSeries.asmx" },
 				{ "maxForecastingTasks", "5" }, { "serieNamePrefix", "SalesDataTests-" }, { "taskName", "SalesDataTests" },
 				{ "pastPeriods", past.ToString() }, { "futurePeriods", future.ToString() }, { "period", period },
-				{ "dateFormat", "yyyy-MM-dd" }, { "roundingDecimals", "2" }, { "periodStart", "01/01/2001" }, { "wsPageSize", "10" }
+				{ "dateFormat", "yyyy-MM-dd" }, { "roundingDecimals", "2" }, { "periodStart", "01/01/2001" }, { "wsPageSize", "10" },
+				{ "providerType", providerType }, { "connectionString", connectionString }, { "providerOption", option }
 			});
-			settings.ProviderType = providerType;
-			settings.ConnectionString = connectionString;
-			settings.ProviderOption = option;
 			return settings;
 		}
 
@@ -254,6 +252,36 @@ INSERT INTO order_item VALUES " + Lines("('WS{0}','0001','{1}',{2},'ITEM_COMPLET
 			Assert.Equal(20, new SalesDataSource(NewSettings("MockSalesProvider2", "", "")).Select(false, 50, 0).Rows.Count);
 		}
 
+		/// <summary>A backend whose product count grows between two days.</summary>
+		class GrowingProvider : SalesProviderBase
+		{
+			public int Count;
+
+			public override int GetDailySales(int pageSize, int startIndex, IList<SalesEntry> salesHistory, DateTime yesterday)
+			{
+				for (int i = startIndex; i < Math.Min(startIndex + pageSize, Count); i++)
+					salesHistory.Add(new SalesEntry { ProductId = i.ToString(), Quantities = new double[1] });
+				return Count;
+			}
+
+			public override ICollection<string> GetTopProducts(int topProductCount)
+			{
+				return new string[0];
+			}
+		}
+
+		[Fact]
+		public void The_cache_loads_the_longer_list_of_a_new_day_whole()
+		{
+			var provider = new GrowingProvider { Count = 3 };
+			var cache = new SalesProviderCache(provider);
+			Assert.Equal(3, cache.GetDailySales(10, 0, new List<SalesEntry>(), DateTime.Today.AddDays(-2)));
+			provider.Count = 8;
+			var page = new List<SalesEntry>();
+			Assert.Equal(8, cache.GetDailySales(10, 0, page, DateTime.Today.AddDays(-1)));
+			Assert.Equal(8, page.Count);
+		}
+
 		[Fact]
 		public void Upload_creates_tasks_for_the_top_products_and_Select_brings_their_forecasts_back()
 		{
@@ -278,6 +306,20 @@ INSERT INTO order_item VALUES " + Lines("('WS{0}','0001','{1}',{2},'ITEM_COMPLET
 					Assert.Equal(id < top ? (object)sold : DBNull.Value, row[6]);
 				}
 			}
+
+			// a series whose own task is listed before another task keeps it: the next upload adds it no second time
+			var timeSeries = settings.GetNewTimeSeries();
+			var other = new Lokad.Web.Services.Task { Name = "Other", Aggregator = Lokad.Web.Services.Aggregator.Sum, Period = Lokad.Web.Services.Period.Day, PastPeriods = 3, FuturePeriods = 2, PeriodStart = "01/01/2001" };
+			timeSeries.AddTasks(new[] { "SalesDataTests-0" }, new[] { other });
+			try
+			{
+				new SalesDataSource(settings).UploadDailySales(null);
+			}
+			finally
+			{
+				timeSeries.DeleteTasks(new[] { "SalesDataTests-0" }, new[] { "Other" });
+			}
+			Assert.Single(timeSeries.GetAllTaskNames("|"), n => n == "SalesDataTests-0|SalesDataTests");
 		}
 
 		[Theory]
