@@ -65,14 +65,14 @@ namespace Lokad.CallCenter.CallLogsAdapter
 			// Only QueueIdentifierHolder instances are comparable; any other type throws
 			// ArgumentException.
 			Enforce.Argument(() => obj);
-			var identifierHoler = obj as QueueIdentifierHolder;
+			var identifierHolder = obj as QueueIdentifierHolder;
 			// ReSharper disable HeuristicUnreachableCode
-			if(identifierHoler == null)
+			if(identifierHolder == null)
 			{
 				throw new ArgumentException("Unexpected type for QueueIdentifierHolder comparison:" + obj.ToString());
 			}
 			// ReSharper restore HeuristicUnreachableCode
-			return CompareTo(identifierHoler);
+			return CompareTo(identifierHolder);
 		}
 
 		#endregion

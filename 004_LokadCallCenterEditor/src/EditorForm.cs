@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
-using static Lokad.CallCenter.Editor.GlobalSetsup;
+using static Lokad.CallCenter.Editor.GlobalSetup;
 using Lokad.CallCenter.CallLogsAdapter;
 using Lokad.CallCenter.Editor.Properties;
 

@@ -5,7 +5,7 @@ using Lokad.Shared.Forms;
 
 namespace Lokad.CallCenter.Editor
 {
-	internal static class GlobalSetsup
+	internal static class GlobalSetup
 	{
 		/// <summary>
 		/// A single shared interactions object for the whole application, created on first use of

@@ -121,7 +121,7 @@ namespace Lokad.SafetyStock
 			}
 
 			double finalDemand;
-			double finalFegments;
+			double finalSegments;
 
 			if (i < futureDemand.Length)
 			{
@@ -132,14 +132,14 @@ namespace Lokad.SafetyStock
 				finalDemand = demand + pInPeriod * futureDemand[i].Value;
 
 				//partial period
-				finalFegments = i + pInPeriod;
+				finalSegments = i + pInPeriod;
 			}
 			else
 			{
 				finalDemand = ((double)demand) * ((double)leadTime.Ticks) / ((double)tsFull.Ticks);
 
 				//calculate equivalent number of segments to check variability over
-				finalFegments = ((double)i) * ((double)leadTime.Ticks) / ((double)tsFull.Ticks);
+				finalSegments = ((double)i) * ((double)leadTime.Ticks) / ((double)tsFull.Ticks);
 			}
 
 			if (finalDemand <= 0)
@@ -153,7 +153,7 @@ namespace Lokad.SafetyStock
 			double numberStdDeviations = normalDistribution.InverseCumulativeDistribution(serviceLevel);
 
 			//adjust expected demand to account for variability, mape
-			double adjustment = mape * finalDemand * numberStdDeviations / (Math.Sqrt(finalFegments));
+			double adjustment = mape * finalDemand * numberStdDeviations / (Math.Sqrt(finalSegments));
 
 			return finalDemand + adjustment;
 		}

@@ -1333,13 +1333,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
         // Create the outer request XML and insert it into the document
-        XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-        myDoc.AppendChild(mySqlQBXML);
-        XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-        mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-        mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+        XmlElement myQBXML = myDoc.CreateElement("QBXML");
+        myDoc.AppendChild(myQBXML);
+        XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+        myQBXML.AppendChild(myQBXMLMsgsRq);
+        myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
         XmlElement myItemInventoryQueryRq = myDoc.CreateElement("ItemInventoryQueryRq");
-        mySqlQBXMLMsgsRq.AppendChild(myItemInventoryQueryRq);
+        myQBXMLMsgsRq.AppendChild(myItemInventoryQueryRq);
         myItemInventoryQueryRq.SetAttribute("requestID", "Item Inventory Query");
 
         // Inventory item request content
@@ -1518,13 +1518,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
         // Create the outer request XML and insert it into the document
-        XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-        myDoc.AppendChild(mySqlQBXML);
-        XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-        mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-        mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+        XmlElement myQBXML = myDoc.CreateElement("QBXML");
+        myDoc.AppendChild(myQBXML);
+        XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+        myQBXML.AppendChild(myQBXMLMsgsRq);
+        myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
         XmlElement myItemInventoryModRq = myDoc.CreateElement("ItemInventoryModRq");
-        mySqlQBXMLMsgsRq.AppendChild(myItemInventoryModRq);
+        myQBXMLMsgsRq.AppendChild(myItemInventoryModRq);
         myItemInventoryModRq.SetAttribute("requestID", "Item Inventory Mod");
         XmlElement myItemInventoryMod = myDoc.CreateElement("ItemInventoryMod");
         myItemInventoryModRq.AppendChild(myItemInventoryMod);
@@ -1645,13 +1645,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
             myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
             // Create the outer request XML and insert it into the document
-            XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-            myDoc.AppendChild(mySqlQBXML);
-            XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-            mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-            mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+            XmlElement myQBXML = myDoc.CreateElement("QBXML");
+            myDoc.AppendChild(myQBXML);
+            XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+            myQBXML.AppendChild(myQBXMLMsgsRq);
+            myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
             XmlElement myInvoiceQueryRq = myDoc.CreateElement("InvoiceQueryRq");
-            mySqlQBXMLMsgsRq.AppendChild(myInvoiceQueryRq);
+            myQBXMLMsgsRq.AppendChild(myInvoiceQueryRq);
             myInvoiceQueryRq.SetAttribute("requestID", "Invoice Query");
 
             if (myIteratorID.Trim() == "")
@@ -2039,13 +2039,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
         // Create the outer request XML and insert it into the document
-        XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-        myDoc.AppendChild(mySqlQBXML);
-        XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-        mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-        mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+        XmlElement myQBXML = myDoc.CreateElement("QBXML");
+        myDoc.AppendChild(myQBXML);
+        XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+        myQBXML.AppendChild(myQBXMLMsgsRq);
+        myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
         XmlElement myInvoiceQueryRq = myDoc.CreateElement("InvoiceQueryRq");
-        mySqlQBXMLMsgsRq.AppendChild(myInvoiceQueryRq);
+        myQBXMLMsgsRq.AppendChild(myInvoiceQueryRq);
         myInvoiceQueryRq.SetAttribute("requestID", "Invoice Query");
 
         // Invoice filters
@@ -2393,13 +2393,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
         // Create the outer request XML and insert it into the document
-        XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-        myDoc.AppendChild(mySqlQBXML);
-        XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-        mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-        mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+        XmlElement myQBXML = myDoc.CreateElement("QBXML");
+        myDoc.AppendChild(myQBXML);
+        XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+        myQBXML.AppendChild(myQBXMLMsgsRq);
+        myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
         XmlElement myRequest = myDoc.CreateElement(myTxnCount);
-        mySqlQBXMLMsgsRq.AppendChild(myRequest);
+        myQBXMLMsgsRq.AppendChild(myRequest);
         myRequest.SetAttribute("requestID", myRetCount);
         myRequest.SetAttribute("metaData", "MetaDataOnly");
 
@@ -2575,13 +2575,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
             myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
             // Create the outer request XML and insert it into the document
-            XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-            myDoc.AppendChild(mySqlQBXML);
-            XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-            mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-            mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+            XmlElement myQBXML = myDoc.CreateElement("QBXML");
+            myDoc.AppendChild(myQBXML);
+            XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+            myQBXML.AppendChild(myQBXMLMsgsRq);
+            myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
             XmlElement mySalesReceiptQueryRq = myDoc.CreateElement("SalesReceiptQueryRq");
-            mySqlQBXMLMsgsRq.AppendChild(mySalesReceiptQueryRq);
+            myQBXMLMsgsRq.AppendChild(mySalesReceiptQueryRq);
             mySalesReceiptQueryRq.SetAttribute("requestID", "SalesReceipt Query");
 
             if (myIteratorID.Trim() == "")
@@ -2969,13 +2969,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
         // Create the outer request XML and insert it into the document
-        XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-        myDoc.AppendChild(mySqlQBXML);
-        XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-        mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-        mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+        XmlElement myQBXML = myDoc.CreateElement("QBXML");
+        myDoc.AppendChild(myQBXML);
+        XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+        myQBXML.AppendChild(myQBXMLMsgsRq);
+        myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
         XmlElement mySalesReceiptQueryRq = myDoc.CreateElement("SalesReceiptQueryRq");
-        mySqlQBXMLMsgsRq.AppendChild(mySalesReceiptQueryRq);
+        myQBXMLMsgsRq.AppendChild(mySalesReceiptQueryRq);
         mySalesReceiptQueryRq.SetAttribute("requestID", "SalesReceipt Query");
         mySalesReceiptQueryRq.AppendChild(myDoc.CreateElement("MaxReturned")).InnerText = "100";
 
@@ -3309,13 +3309,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
             myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
             // Create the outer request XML and insert it into the document
-            XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-            myDoc.AppendChild(mySqlQBXML);
-            XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-            mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-            mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+            XmlElement myQBXML = myDoc.CreateElement("QBXML");
+            myDoc.AppendChild(myQBXML);
+            XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+            myQBXML.AppendChild(myQBXMLMsgsRq);
+            myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
             XmlElement myBuildAssemblyQueryRq = myDoc.CreateElement("BuildAssemblyQueryRq");
-            mySqlQBXMLMsgsRq.AppendChild(myBuildAssemblyQueryRq);
+            myQBXMLMsgsRq.AppendChild(myBuildAssemblyQueryRq);
             myBuildAssemblyQueryRq.SetAttribute("requestID", "Inventory Assemblies Query");
 
             if (myIteratorID.Trim() == "")
@@ -3625,13 +3625,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
             myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
             // Create the outer request XML and insert it into the document
-            XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-            myDoc.AppendChild(mySqlQBXML);
-            XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-            mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-            mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+            XmlElement myQBXML = myDoc.CreateElement("QBXML");
+            myDoc.AppendChild(myQBXML);
+            XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+            myQBXML.AppendChild(myQBXMLMsgsRq);
+            myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
             XmlElement myInventoryAdjustmentQueryRq = myDoc.CreateElement("InventoryAdjustmentQueryRq");
-            mySqlQBXMLMsgsRq.AppendChild(myInventoryAdjustmentQueryRq);
+            myQBXMLMsgsRq.AppendChild(myInventoryAdjustmentQueryRq);
             myInventoryAdjustmentQueryRq.SetAttribute("requestID", "Inventory Adjustment Query");
 
             if (myIteratorID.Trim() == "")
@@ -3922,13 +3922,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
         // Create the outer request XML and insert it into the document
-        XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-        myDoc.AppendChild(mySqlQBXML);
-        XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-        mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-        mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+        XmlElement myQBXML = myDoc.CreateElement("QBXML");
+        myDoc.AppendChild(myQBXML);
+        XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+        myQBXML.AppendChild(myQBXMLMsgsRq);
+        myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
         XmlElement myInventoryAdjustmentQueryRq = myDoc.CreateElement("InventoryAdjustmentQueryRq");
-        mySqlQBXMLMsgsRq.AppendChild(myInventoryAdjustmentQueryRq);
+        myQBXMLMsgsRq.AppendChild(myInventoryAdjustmentQueryRq);
         myInventoryAdjustmentQueryRq.SetAttribute("requestID", "Inventory Adjustment Query");
 
         // Inventory adjustment filters
@@ -4134,13 +4134,13 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         myDoc.AppendChild(myDoc.CreateProcessingInstruction("qbxml", "version=\"" + qbXmlVersion + "\""));
 
         // Create the outer request XML and insert it into the document
-        XmlElement mySqlQBXML = myDoc.CreateElement("QBXML");
-        myDoc.AppendChild(mySqlQBXML);
-        XmlElement mySqlQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
-        mySqlQBXML.AppendChild(mySqlQBXMLMsgsRq);
-        mySqlQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
+        XmlElement myQBXML = myDoc.CreateElement("QBXML");
+        myDoc.AppendChild(myQBXML);
+        XmlElement myQBXMLMsgsRq = myDoc.CreateElement("QBXMLMsgsRq");
+        myQBXML.AppendChild(myQBXMLMsgsRq);
+        myQBXMLMsgsRq.SetAttribute("onError", "stopOnError");
         XmlElement myHostQueryRq = myDoc.CreateElement("HostQueryRq");
-        mySqlQBXMLMsgsRq.AppendChild(myHostQueryRq);
+        myQBXMLMsgsRq.AppendChild(myHostQueryRq);
         myHostQueryRq.SetAttribute("requestID", "Host Query");
        
         if (qbXmlVersion == "5.0")

@@ -133,7 +133,7 @@ namespace Lokad.Excel.SalesForecasting
       int indexWin = 0;
       int lastIndex = 0;
       int indexUnix = 0;
-      int lastIndexUnix = 0;
+      int lastIndexWin = 0;
 
       if( filePath[ fileLength - 1 ] == '/' || filePath[ fileLength - 1 ] == '\\' )
       {
@@ -170,16 +170,16 @@ namespace Lokad.Excel.SalesForecasting
 
         filePath = filePath.Remove( indexWin, 3 );
         lastIndex = activeWorkbookPath.LastIndexOf( "/" );
-        lastIndexUnix = activeWorkbookPath.LastIndexOf( "\\" );
-        if( lastIndexUnix >= 0 )
+        lastIndexWin = activeWorkbookPath.LastIndexOf( "\\" );
+        if( lastIndexWin >= 0 )
         {
           if( lastIndex < 0 )
           {
-            lastIndex = lastIndexUnix;
+            lastIndex = lastIndexWin;
           }
-          else if( lastIndex < lastIndexUnix )
+          else if( lastIndex < lastIndexWin )
           {
-            lastIndex = lastIndexUnix;
+            lastIndex = lastIndexWin;
           }
         }
         activeWorkbookPathLength = activeWorkbookPath.Length;

@@ -16,7 +16,7 @@ namespace Lokad.CallCenter.Async
         /// Gap to the next five-minute boundary below which the last reporting period is padded out
         /// to its full length.
         /// </summary>
-        internal static readonly TimeSpan PrunningThreshold = TimeSpan.FromHours(12);
+        internal static readonly TimeSpan PruningThreshold = TimeSpan.FromHours(12);
 		ICallLogsAdapter _adapter;
 
 		public RetrieveQueueWork(ICalculatorModel model)
@@ -315,7 +315,7 @@ namespace Lokad.CallCenter.Async
             // the next five-minute boundary.
             if (maxTime == normalEnd)
                 fiveMinLogPeriod = normalStart;
-		    else if (normalStart - maxTime < PrunningThreshold)
+		    else if (normalStart - maxTime < PruningThreshold)
 		    {
 		        needOverriding = true;
                 fiveMinLogPeriod = normalStart;

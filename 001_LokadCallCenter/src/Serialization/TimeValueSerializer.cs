@@ -20,8 +20,8 @@ namespace Lokad.CallCenter.Serialization
 
 		public override TimeValue Load(XmlReader reader)
 		{
-			bool needsTime = false;
-			bool needsValue = false;
+			bool timeFound = false;
+			bool valueFound = false;
 			TimeValue value = new TimeValue();
 
 			while (reader.Read())
@@ -31,18 +31,18 @@ namespace Lokad.CallCenter.Serialization
 				{
 					case Time:
 						value.Time = ReadAsDateTime(reader);
-						needsTime = true;
+						timeFound = true;
 						break;
 					case Value:
 						value.Value = ReadAsDouble(reader);
-						needsValue = true;
+						valueFound = true;
 						break;
 				}
 			}
 
-			if (!needsTime)
+			if (!timeFound)
 				throw new SerializationException("Unable to read Time of TimeValue", reader as IXmlLineInfo);
-			if (!needsValue)
+			if (!valueFound)
 				throw new SerializationException("Unable to read Value of TimeValue", reader as IXmlLineInfo);
 
 			return value;
