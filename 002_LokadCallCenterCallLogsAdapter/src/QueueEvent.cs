@@ -6,8 +6,8 @@ namespace Lokad.CallCenter.CallLogsAdapter
 	[Serializable]
 	public class QueueEvent : QueueInfo<EventModel>
 	{
-		public QueueEvent(string skuIdentifier, EventModel info)
-			: base(skuIdentifier, info)
+		public QueueEvent(string queueIdentifier, EventModel info)
+			: base(queueIdentifier, info)
 		{
 		}
 

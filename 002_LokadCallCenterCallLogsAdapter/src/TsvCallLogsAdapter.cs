@@ -237,7 +237,7 @@ namespace Lokad.CallCenter.CallLogsAdapter
             var eventBindings = ProcessBlock(bindings, 2, (i, strings) => new
             {
                 EventId = strings[0],
-                SkuId = strings[1],
+                QueueId = strings[1],
             });
 
             var queueEvents = eventBindings.Select(b =>
@@ -246,7 +246,7 @@ namespace Lokad.CallCenter.CallLogsAdapter
                     // wrapped with a line number.
                     var evt = eventDict[b.EventId];
 
-                    return new QueueEvent(b.SkuId, evt.Info);
+                    return new QueueEvent(b.QueueId, evt.Info);
                 });
 
             this._events.AddRange(queueEvents);

@@ -53,12 +53,12 @@ namespace Lokad.CallCenter.Async
             DoWorkMessage("Uploading past demand data to Lokad.");
 
             // because of all the exceptions, we don't want to do twice including correcting settings
-            var skus = Model.Data.ToArray();
+            var queues = Model.Data.ToArray();
             // Fails before any service call if no queue is selected, or if no selected queue has
             // past call counts.
-            ThrowIfSelectionsAreInvalid(skus);
+            ThrowIfSelectionsAreInvalid(queues);
             // Only the queues to be forecasted are sent.
-            skus = skus.Where(s => s.IsForecasted).ToArray();
+            queues = queues.Where(s => s.IsForecasted).ToArray();
 
             var service = _settings.GetClient();
             // The end time is read before the upload, but it is recorded as LastUploadedPastDemand
@@ -67,37 +67,37 @@ namespace Lokad.CallCenter.Async
 
             // The dataset must exist, with the right name, before series are upserted into it
             // under settings.Prefix.
-            SyncDataset(service, _settings, _reportSettings, skus);
-            SyncSeries(skus, service, _settings);
+            SyncDataset(service, _settings, _reportSettings, queues);
+            SyncSeries(queues, service, _settings);
 
             service.TriggerForecastCompute(_settings.Prefix);
             _settings.LastUploadedPastDemand = end;
         }
 
-        static TimeSerie FindOrCreate(IEnumerable<TimeSerie> series, ICallQueue sku)
+        static TimeSerie FindOrCreate(IEnumerable<TimeSerie> series, ICallQueue queue)
         {
             var result =
-                series.FirstOrDefault(serie => serie.Name.Equals(FilterInvalidChars(sku.Identifier)))
-                ?? new TimeSerie {Name = FilterInvalidChars(sku.Identifier)};
+                series.FirstOrDefault(serie => serie.Name.Equals(FilterInvalidChars(queue.Identifier)))
+                ?? new TimeSerie {Name = FilterInvalidChars(queue.Identifier)};
 
             return result;
         }
 
 
-        static void ThrowIfSelectionsAreInvalid(IEnumerable<ICallQueue> skus)
+        static void ThrowIfSelectionsAreInvalid(IEnumerable<ICallQueue> queues)
         {
-            if(!skus.Exists(t => t.IsForecasted))
+            if(!queues.Exists(t => t.IsForecasted))
                 throw new InvalidOperationException("No forecast selected (select at least one queue).");
 
-            if( !skus.Exists(t => t.IsForecasted && !t.PastCallCounts.IsNullOrEmpty() ))
+            if( !queues.Exists(t => t.IsForecasted && !t.PastCallCounts.IsNullOrEmpty() ))
                 throw new InvalidOperationException("No queue to be forecasted (make sure data are correctly retrieved).");
         }
 
-        static void SyncDataset(ForecastingClient service, ILokadSettings settings, IReportSettings reportSettings, ICallQueue[] skus)
+        static void SyncDataset(ForecastingClient service, ILokadSettings settings, IReportSettings reportSettings, ICallQueue[] queues)
         {
             // corrects client settings
             if (!settings.Prefix.IsValidApiName())
-                GetNewDatasetName(service).Apply(pfx => settings.Prefix = pfx);
+                GetNewDatasetName(service).Apply(prefix => settings.Prefix = prefix);
 
             var datasets = service.ListDatasets().ToArray();
             var dataset = datasets.FirstOrDefault(d => settings.Prefix == d.Name);
@@ -144,7 +144,7 @@ namespace Lokad.CallCenter.Async
             catch (InvalidOperationException)
             {
                 // conflict in prefix
-                GetNewDatasetName(service).Apply(pfx => settings.Prefix = pfx);
+                GetNewDatasetName(service).Apply(prefix => settings.Prefix = prefix);
                 newDataset.Name = settings.Prefix;
                 service.InsertDataset(newDataset);
                 needsUpdate = true;
@@ -157,7 +157,7 @@ namespace Lokad.CallCenter.Async
                 // remove all other time-series
                 var series = service.ListTimeSeries(settings.Prefix);
                 var mappings =
-                    GetSerieNameMappings(skus).ToDictionary(m => m.Item1, m => m.Item2);
+                    GetSerieNameMappings(queues).ToDictionary(m => m.Item1, m => m.Item2);
                 // Series whose name maps to no current queue are removed, so queues that were
                 // dropped stop being forecast.
                 var additionalSeries = series.Where(s => !mappings.ContainsKey(s.Name));
@@ -189,17 +189,17 @@ namespace Lokad.CallCenter.Async
 
         /// <summary>
         /// Synchronize the series contained within Lokad Forecasting
-        /// with the dataset of historical values describe by <paramref name="skus"/>.
+        /// with the dataset of historical values describe by <paramref name="queues"/>.
         /// </summary>
-        /// <param name="skus"></param>
+        /// <param name="queues"></param>
         /// <param name="service"></param>
         /// <param name="settings"> </param>
-        static void SyncSeries(IEnumerable<ICallQueue> skus, ForecastingClient service,ILokadSettings settings)
+        static void SyncSeries(IEnumerable<ICallQueue> queues, ForecastingClient service,ILokadSettings settings)
         {
             var mappings =
-                    GetSerieNameMappings(skus).ToDictionary(m => m.Item2, m => m.Item1);
+                    GetSerieNameMappings(queues).ToDictionary(m => m.Item2, m => m.Item1);
 
-            var series = (from e in skus
+            var series = (from e in queues
                           select
                               new TimeSerie
                               {
@@ -253,31 +253,31 @@ namespace Lokad.CallCenter.Async
         /// Maps each sanitized series name (Item1) to its queue identifier (Item2). Identifiers are
         /// processed in sorted order, so the numeric suffixes stay stable between runs.
         /// </summary>
-        public static Tuple<string, string>[] GetSerieNameMappings(IEnumerable<ICallQueue> skus)
+        public static Tuple<string, string>[] GetSerieNameMappings(IEnumerable<ICallQueue> queues)
         {
-            var skuIdentifiers = skus.Select(s => s.Identifier).OrderBy(i => i).ToArray();
+            var queueIdentifiers = queues.Select(s => s.Identifier).OrderBy(i => i).ToArray();
             var mapping = new Dictionary<string, string>();
 
 
             // Filtering invalid chars
-            foreach (var skuIdentifier in skuIdentifiers)
+            foreach (var queueIdentifier in queueIdentifiers)
             {
-                string prefix = FilterInvalidChars(skuIdentifier);
+                string serieName = FilterInvalidChars(queueIdentifier);
 
-                var newPrefix = prefix;
+                var uniqueSerieName = serieName;
                 var i = 0;
                 // Names that collide after sanitizing get a counter suffix. For example, "a-b" and
                 // "ab" both become "ab"; in sorted order "a-b" comes first and keeps "ab", and
                 // "ab" becomes "ab0".
-                while (mapping.ContainsKey(newPrefix))
+                while (mapping.ContainsKey(uniqueSerieName))
                 {
-                    newPrefix = prefix + (i++);
+                    uniqueSerieName = serieName + (i++);
                     // When the name is longer than 32 characters, the leftmost characters are
                     // trimmed so that the numeric suffix is kept.
-                    if (newPrefix.Length > 32)
-                        newPrefix = newPrefix.Substring(newPrefix.Length - 32);
+                    if (uniqueSerieName.Length > 32)
+                        uniqueSerieName = uniqueSerieName.Substring(uniqueSerieName.Length - 32);
                 }
-                mapping.Add(newPrefix, skuIdentifier);
+                mapping.Add(uniqueSerieName, queueIdentifier);
             }
 
             return mapping.Keys.Select(k => new Tuple<string, string>(k, mapping[k])).ToArray();
@@ -287,12 +287,12 @@ namespace Lokad.CallCenter.Async
         /// Keeps only ASCII letters and digits, and keeps the last 32 of them. An identifier with
         /// none of these becomes an empty string.
         /// </summary>
-        private static string FilterInvalidChars(string skuIdentifier)
+        private static string FilterInvalidChars(string queueIdentifier)
         {
-            string prefix = new string(skuIdentifier.ToCharArray().Where(c => Regex.Match(c.ToString(), @"[a-zA-Z0-9]").Success).ToArray());
-            if (prefix.Length > 32)
-                return prefix.Substring(prefix.Length - 32);
-            return prefix;
+            string serieName = new string(queueIdentifier.ToCharArray().Where(c => Regex.Match(c.ToString(), @"[a-zA-Z0-9]").Success).ToArray());
+            if (serieName.Length > 32)
+                return serieName.Substring(serieName.Length - 32);
+            return serieName;
         }
     }
 }
