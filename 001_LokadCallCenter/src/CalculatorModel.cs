@@ -103,7 +103,7 @@ namespace Lokad.CallCenter
                 {
                     calculatedAgents = CallFormulas.GetAgentCount(queue, reportSettings.Period, calls.Value);
                 }
-				dataRow.SetFutureDemand(date, (calculatedAgents ?? 0).ToString("N0") + '|' + timeValue.Value.ToString("N0"));
+				dataRow.SetFutureDemand(date, (calculatedAgents ?? 0).ToString("N0") + AgentLogsDataTable.ValueSeparator + timeValue.Value.ToString("N0"));
 			}
 		}
 

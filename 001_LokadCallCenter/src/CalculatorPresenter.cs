@@ -582,14 +582,12 @@ namespace Lokad.CallCenter
 
 		static ICalculatorModel CreateNewModel()
 		{
-	        var newModel = new CalculatorModel
+	        return new CalculatorModel
 	                       {
 	                           ReportSettings = new CallCenterReportSettings(),
 	                           LokadSettings = new LokadSettings(),
                                AdapterSettings = new CallLogsAdapterSettings()
 	                       };
-
-	        return newModel;
 		}
 
 		ICalculatorModel LoadModel(string path)

@@ -27,7 +27,7 @@ namespace Lokad.CallCenter
 		public static void ValidReportSettings(IReportSettings settings, IScope scope)
 		{
 			scope.Validate(() => settings.FuturePeriods, ApiRules.ValidateFuturePeriods(settings.Period));
-			scope.Validate(() => settings.PastPeriods, Is.Within(1, 100));
+			scope.Validate(() => settings.PastPeriods, Is.Within(1, Constants.MaxPastPeriods));
 			// Only the time of day is compared, so the dates in DayStart and DayEnd are ignored;
 			// equal times count as an error.
 			scope.Validate(() => settings.DayEnd, new Rule<DateTime>((time, s) =>

@@ -20,7 +20,7 @@ namespace Lokad.SafetyStock
 		public static void ReportSettings(IReportSettings obj, IScope scope)
 		{
 			scope.Validate(() => obj.FuturePeriods, Is.Within(1, 100));
-			scope.Validate(() => obj.PastPeriods, Is.Within(1, 100));
+			scope.Validate(() => obj.PastPeriods, Is.Within(1, Constants.MaxPastPeriods));
 		}
 
 		public static void ValidSku(ISku sku, IScope scope)

@@ -136,7 +136,7 @@ namespace Lokad.SafetyStock
 			}
 			else
 			{
-				finalDemand = ((double)demand) * ((double)leadTime.Ticks) / ((double)tsFull.Ticks);
+				finalDemand = demand * ((double)leadTime.Ticks) / ((double)tsFull.Ticks);
 
 				//calculate equivalent number of segments to check variability over
 				finalSegments = ((double)i) * ((double)leadTime.Ticks) / ((double)tsFull.Ticks);

@@ -101,7 +101,7 @@ namespace Lokad.Excel.SalesForecasting
             
             DialogResult res = DialogResult.Cancel;
 
-            using (var enabler = new EnableThemingInScope(true))
+            using (new EnableThemingInScope(true))
             {
                 TaskProgressForm progressForm = new TaskProgressForm(application, formulas, taskType);
                

@@ -51,7 +51,7 @@ namespace Lokad.SafetyStock.Async
 
 			var reportSettings = CalculatorWork.ReportSettings;
 			var period = reportSettings.Period;
-			int futurePeriods = (int) reportSettings.FuturePeriods;
+			int futurePeriods = reportSettings.FuturePeriods;
 
 			double horizon = PeriodOperations.ToTimeSpan(period).TotalDays * futurePeriods;
 

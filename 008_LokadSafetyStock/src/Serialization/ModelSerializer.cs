@@ -26,9 +26,7 @@ namespace Lokad.SafetyStock.Serialization
 					using (XmlReader subReader = reader.ReadSubtree())
 					{
 						IDataSerializer<ILokadSettings> serializer = Factory.CreateSerializer<ILokadSettings>();
-						var apiSettings = serializer.Load(subReader);
-
-						calcModel.LokadSettings = apiSettings;
+						calcModel.LokadSettings = serializer.Load(subReader);
 					}
 				}
 
@@ -37,9 +35,7 @@ namespace Lokad.SafetyStock.Serialization
 					using (XmlReader subReader = reader.ReadSubtree())
 					{
 						IDataSerializer<IReportSettings> serializer = Factory.CreateSerializer<IReportSettings>();
-						var reportSettings = serializer.Load(subReader);
-
-						calcModel.ReportSettings = reportSettings;
+						calcModel.ReportSettings = serializer.Load(subReader);
 					}
 				}
 
