@@ -6,7 +6,7 @@ namespace Lokad.Data
 	/// <summary>
 	/// Help you plug-in your data.
 	///
-	/// Use ConnectionString and ProviderOption properties in victor.config.
+	/// Use ConnectionString and ProviderOption properties in the application's .config file.
 	/// </summary>
 	/// <remarks>Inherit from this class to create an ERP connector.</remarks>
 	public abstract class SalesProviderBase

@@ -17,7 +17,6 @@ namespace Lokad.SafetyStock
 
 		/// <summary>
 		/// calculate stock cover (Literature name:Cycle stock)
-		/// Bug:SafetyStock
 		/// -> This calculation assumes no safety stock.
 		/// -> If we should try to include safety stock in the future,
 		/// -> we would be into a recursive formula.

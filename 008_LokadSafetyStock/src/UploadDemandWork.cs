@@ -138,7 +138,7 @@ namespace Lokad.SafetyStock {
 				var timeValue = new TimeValue(sku.PastDemand[j].Time, sku.PastDemand[j].Value);
 				timeSerie.TimeValues[j] = timeValue;
 
-				// Bug #8988
+				// Sent with no time zone: the kind is cleared
 				timeSerie.TimeValues[j].Time = DateTime.SpecifyKind(timeSerie.TimeValues[j].Time, DateTimeKind.Unspecified);
 			}
 
