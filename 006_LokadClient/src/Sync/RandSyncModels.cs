@@ -47,15 +47,15 @@ namespace Lokad.Client.Sync
 			int id = Rand.Next();
 
 			// The prefix is the random int in hex, for example 255 gives "FF".
-			var na = id.ToString("X");
-			var pa = Rand.Next(1, 27);
+			var prefix = id.ToString("X");
+			var futurePeriods = Rand.Next(1, 27);
 			// Period.None is left out, since TaskOptionsAre.Valid rejects the default period.
 			var periods = EnumUtil<Period>.Values.Where(p => p != Period.None).ToArray();
 			// Half the time the start is DateTime.MinValue, otherwise a day within 27 days of
 			// 2009-01-01.
 			var start = Rand.NextBool() ? DateTime.MinValue : new DateTime(2009, 1, 1).AddDays(Rand.NextDouble()*27);
 			
-			return new TaskOptions(Rand.NextGuid(), na, Rand.NextItem(periods), pa, start);
+			return new TaskOptions(Rand.NextGuid(), prefix, Rand.NextItem(periods), futurePeriods, start);
 		}
 		public static Serie NextSerie()
 		{

@@ -29,10 +29,10 @@ namespace Lokad.Client.Sync
 
         /// <summary>Creates a unique serie key from the given name that doesn't
         /// present in the specified collection</summary>
-        /// <param name="hash">List of reserved values</param>
+        /// <param name="reservedNames">List of reserved values</param>
         /// <param name="originalName">Base for unique name generation</param>
         /// <returns>new unique serie name/identifier</returns>
-        public static string GetUnique(ICollection<string> hash, string originalName)
+        public static string GetUnique(ICollection<string> reservedNames, string originalName)
         {
             // Only the first 16 chars are kept, but the hash is taken from the full name, so long
             // names that share a start still differ.
@@ -49,16 +49,16 @@ namespace Lokad.Client.Sync
             }
 
             // Shape is name_HHHHHHHH_n, for example "Sales_1A2B3C4D_0".
-            var sb = name + '_' + Hash(originalName).ToString("X8");
+            var baseName = name + '_' + Hash(originalName).ToString("X8");
 			
 			// Counts up from 0 until the key is free, then reserves it, so repeated calls on one
 			// collection never return a duplicate.
-			var h = 0;
-			while (hash.Contains(sb + '_' + h)) h += 1;
+			var suffix = 0;
+			while (reservedNames.Contains(baseName + '_' + suffix)) suffix += 1;
 
-			var final = sb + '_' + h;
-			hash.Add(final);
-			return final;
+			var uniqueName = baseName + '_' + suffix;
+			reservedNames.Add(uniqueName);
+			return uniqueName;
         }
 	}
 }
