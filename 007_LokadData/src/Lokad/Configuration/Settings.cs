@@ -164,18 +164,9 @@ namespace Lokad.Configuration
 			_dateFormat = (string)config["dateFormat"];
 			_roundingDecimals = int.Parse((string)config["roundingDecimals"]);
 			_wsPageSize = int.Parse((string)config["wsPageSize"]);
-			if (config.Contains("providerType"))
-			{
-				_providerType = (string)config["providerType"];
-			}
-			if (config.Contains("connectionString"))
-			{
-				_connectionString = (string)config["connectionString"];
-			}
-			if (config.Contains("providerOption"))
-			{
-				_providerOption = (string)config["providerOption"];
-			}
+			_providerType = (string)config["providerType"];
+			_connectionString = (string)config["connectionString"];
+			_providerOption = (string)config["providerOption"];
 		}
 
 		/// <summary>
