@@ -92,7 +92,7 @@ INNER JOIN
 INNER JOIN
     product ON basket.productId = product.id
 ", connection);
-				int fieldCount = Convert.ToInt32(countCommand.ExecuteScalar());
+				int productCount = Convert.ToInt32(countCommand.ExecuteScalar());
 				using(MySqlDataReader reader = command.ExecuteReader()) {
 					SalesEntry salesEntry = null;
 					List<DateTime> salesDates = new List<DateTime>();
@@ -124,7 +124,7 @@ INNER JOIN
 					}
 				}
 
-				return fieldCount;
+				return productCount;
 			}
 		}
 
