@@ -15,13 +15,19 @@ namespace Lokad.CallCenter.DataSource
 	public abstract class CallCenterDataTable<TDataRow> : DataTable
 		where TDataRow : CallCenterDataRow
 	{
+		readonly IEnumerable<DateTime> _pastDemandPoints;
+		readonly IEnumerable<DateTime> _futureDemandPoints;
+
 		/// <summary>
 		///   Initializes a new instance of the <see cref = "CallCenterDataTable{TDataRow}" /> class.
 		/// </summary>
 		public CallCenterDataTable(
 			IEnumerable<DateTime> pastDemandPoints,
 			IEnumerable<DateTime> futureDemandPoints)
-		{ }
+		{
+			_pastDemandPoints = pastDemandPoints;
+			_futureDemandPoints = futureDemandPoints;
+		}
 
 		/// <summary>
 		///   Initializes a new instance of the <see cref = "CallCenterDataTable{T}" /> class.
@@ -79,8 +85,9 @@ namespace Lokad.CallCenter.DataSource
 
 		public override DataTable Clone()
 		{
-			// The cast requires base.Clone to return the derived table type; it throws otherwise.
-			return (CallCenterDataTable<TDataRow>)base.Clone();
+			// DataTable's own clone needs a parameterless constructor, which the tables lack: the
+			// table is built again over the same time points (Copy and GetChanges clone through here).
+			return (CallCenterDataTable<TDataRow>)Activator.CreateInstance(GetType(), _pastDemandPoints, _futureDemandPoints);
 		}
 
 		/// <summary>
