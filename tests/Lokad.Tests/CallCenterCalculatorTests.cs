@@ -115,6 +115,28 @@ namespace Lokad.Tests
 		}
 
 		[Fact]
+		public void Start_reports_a_broken_adapter_as_a_warning_and_keeps_the_other_adapters()
+		{
+			Func<string, object[], object> loader = (name, args) => typeof(ConfigurationLoader).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+			var extensions = (string) loader("GetExtensionFolderPath", null);
+			Directory.CreateDirectory(extensions);
+			var file = Path.Combine(extensions, "extension.ladx");
+			File.WriteAllText(file, "<lokad><l3c-adapters><adapter id=\"tsv\" factory=\"" + typeof(TsvCallLogsAdapterFactory).FullName +
+				", Lokad.CallCenter.CallLogsAdapter\" /><adapter id=\"broken\" factory=\"No.Such.Factory, No.Such.Assembly\" /></l3c-adapters></lokad>");
+			try
+			{
+				var level = loader("LoadAllAdapters", new object[] {new Lokad.Client.Rules.WorkScope("", (l, p, m) => { })});
+				Assert.Equal(Lokad.Rules.RuleLevel.Warning, level);
+				Assert.NotNull(CallLogsAdapterFactoryCollection.Default["tsv"]);
+			}
+			finally
+			{
+				File.Delete(file);
+				CallLogsAdapterFactoryCollection.Default.Clear();
+			}
+		}
+
+		[Fact]
 		public void New_report_runs_the_wizard_and_its_checks_refuse_wrong_values()
 		{
 			CallCenterData.Factory("tsv");
@@ -316,6 +338,9 @@ namespace Lokad.Tests
 			var day = volumes.Columns.OfType<PastDemandDataColumn<double>>().First();
 			var nine = volumes.Rows.Cast<DataRow>().Single(r => ((DateTime) r["Time"]).Hour == 9);
 			Assert.Equal(2.0 * (10 + 9 % 5 + (int) day.DemandTimePoint.DayOfWeek), nine[day]);
+			// DataTable's Copy (and GetChanges) clone the table before taking its rows
+			var copy = (CallLogsDataTable) volumes.Copy();
+			Assert.Equal(nine[day], copy.Rows.Find(nine["Time"])[day.ColumnName]);
 			Assert.Equal("Promotion", _view.Events.Single().Name);
 			_view.ShowMode(CallQueueViewModes.Agents);
 			Assert.NotNull(_view.AgentLogs);

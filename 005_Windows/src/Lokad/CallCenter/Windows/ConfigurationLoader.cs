@@ -138,10 +138,13 @@ namespace Lokad.CallCenter.Windows
 			IWorkScope scope, string folderPath, string name)
 		{
 			// Each folder gets its own named child scope, so problems are grouped by source in the
-			// report.
+			// report. It is detached, so a problem doesn't end the program: it raises a warning here.
 			using (var folderScope = scope.Create(name).Detach())
 			{
-				return BootstrapLoader.LoadFromFolder(folderScope, folderPath).ToArray();
+				var factories = BootstrapLoader.LoadFromFolder(folderScope, folderPath).ToArray();
+				if (folderScope.Level != RuleLevel.Success)
+					scope.Warn("There were some problems while loading the adapters of the {0} folder.", name);
+				return factories;
 			}
 		}
 	}
