@@ -44,7 +44,7 @@ namespace Lokad.Client.Events
 		public Tuple<string, TimeSpan, DateTime, DateTime, string> ToTuple()
 		{
 			return Tuple.From(
-				Name.ToLowerInvariant(), Duration, Starts, KnownSince, Tags.Join("; "));
+				Name, Duration, Starts, KnownSince, Tags.Join("; "));
 		}
 	}
 }
