@@ -2977,7 +2977,6 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         XmlElement mySalesReceiptQueryRq = myDoc.CreateElement("SalesReceiptQueryRq");
         myQBXMLMsgsRq.AppendChild(mySalesReceiptQueryRq);
         mySalesReceiptQueryRq.SetAttribute("requestID", "SalesReceipt Query");
-        mySalesReceiptQueryRq.AppendChild(myDoc.CreateElement("MaxReturned")).InnerText = "100";
 
         // SalesReceipt filters
         XmlElement myTxnDateRangeFilter = myDoc.CreateElement("TxnDateRangeFilter");

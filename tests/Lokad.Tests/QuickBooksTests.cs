@@ -18,14 +18,14 @@ namespace Lokad.Tests
 		static readonly DateTime January = new DateTime(2009, 1, 1);
 		static readonly DateTime February = new DateTime(2009, 2, 1);
 
-		static IInventoryAdapter Adapter(string path)
+		static IInventoryAdapter Adapter(string path, int factory = 0)
 		{
 			// the factory as the calculator loads it, from the shipped .ladx file
 			var factories = BootstrapLoader.LoadFromFiles(new TrackScope(),
 				Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Adapters", "QuickBooksAdapters.ladx")).ToArray();
 			Assert.Equal(new[] {"quickbooks:5.0", "quickbooks-ca:CA2.0"},
 				factories.Select(f => f.UniqueIdentifier + ":" + ((QbInventoryAdapterFactory) f).QbXmlVersion).ToArray());
-			return factories[0].GetInventoryAdapter(new InventoryAdapterSettings(path));
+			return factories[factory].GetInventoryAdapter(new InventoryAdapterSettings(path));
 		}
 
 		static string[] Orders(IEnumerable<SkuOrder> orders)
@@ -78,6 +78,18 @@ namespace Lokad.Tests
 			adapter.GetSkuNames();
 
 			Assert.Equal(new[] {"I1 01-05 9", "I1 01-06 3"}, Orders(adapter.GetOrders(0, 100, January, February, new TrackScope())));
+		}
+
+		[Fact]
+		public void The_older_SDK_path_reads_every_sales_receipt_of_a_month()
+		{
+			var receipts = Enumerable.Range(0, 150).Select(i => CompanyFile.Txn("SalesReceiptRet", "SR" + i,
+				January.AddDays(i % 28).ToString("yyyy-MM-dd"), CompanyFile.Line("SalesReceiptLineRet", "I1", 1)));
+			var adapter = Adapter(CompanyFile.Write(CompanyFile.Item("I1", "WID", "Widget", "Acme", 5, 0), receipts), 1);
+			adapter.GetSkuNames();
+
+			// the Canadian edition's qbXML has no iterators: the receipts are asked month by month
+			Assert.Equal(150, adapter.GetOrders(0, 100, January, February, new TrackScope()).Sum(o => o.Quantity));
 		}
 
 		[Fact]
