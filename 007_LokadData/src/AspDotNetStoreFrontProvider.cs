@@ -51,7 +51,7 @@ from
         cast(OrderedProductName as nvarchar(255)) as [ProductName],
         DATEADD(dd, DATEDIFF(dd, 0, CreatedOn), 0) as [OrderDate],
         Sum(Quantity) as [Quantity],
-        dense_rank() over (order by OrderedProductSKU) - 1 as [RowNumber]
+        dense_rank() over (order by ProductID) - 1 as [RowNumber]
     from
         Orders_ShoppingCart
     group by
@@ -64,9 +64,9 @@ where
 	RowNumber >= @FirstRowNumber and
     RowNumber < @LastRowNumber
 order by
-	Sku, OrderDate;
+	ProductId, OrderDate;
 
-set @RowCount = (select count(distinct OrderedProductSKU) from Orders_ShoppingCart);
+set @RowCount = (select count(distinct ProductID) from Orders_ShoppingCart);
 ", connection);
 
                 command.Parameters.AddWithValue("@FirstRowNumber", startIndex);

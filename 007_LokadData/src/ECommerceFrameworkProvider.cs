@@ -110,7 +110,7 @@ namespace Lokad.Data
 		    sqlCommand.AppendLine("	    Product.[Name]");
 		    sqlCommand.AppendLine("	) as DailySales");
 		    sqlCommand.AppendLine("order by");
-		    sqlCommand.AppendLine("	Sku, OrderDate;");
+		    sqlCommand.AppendLine("	ProductId, OrderDate;");
 		    sqlCommand.AppendLine("");
 		    sqlCommand.AppendLine("set @RowCount = ");
             sqlCommand.AppendLine("    (SELECT ");

@@ -33,8 +33,8 @@ namespace Lokad.Data
         }
 
         /// <summary>
-        /// Rows are numbered by ordered SKU, so a page holds whole products, and
-        /// products whose name or SKU differ between orders show up as separate groups.
+        /// Rows are numbered by product id, so a page holds whole products; the rows of a
+        /// product's several SKUs or names are summed per day into its one entry.
         /// </summary>
         public override int GetDailySales(int pageSize, int startIndex, IList<SalesEntry> salesHistory, out DateTime yesterday)
         {
@@ -59,7 +59,7 @@ from
         cast(OrderedProductName as nvarchar(255)) as [ProductName],
         DATEADD(dd, DATEDIFF(dd, 0, CreatedOn), 0) as [OrderDate],
         Sum(Quantity) as [Quantity],
-        dense_rank() over (order by OrderedProductSKU) - 1 as [RowNumber]
+        dense_rank() over (order by ProductID) - 1 as [RowNumber]
     from
         Orders_ShoppingCart
     group by
@@ -72,9 +72,9 @@ where
 	RowNumber >= @FirstRowNumber and
     RowNumber < @LastRowNumber
 order by
-	Sku, OrderDate;
+	ProductId, OrderDate;
 
-set @RowCount = (select count(distinct OrderedProductSKU) from Orders_ShoppingCart);
+set @RowCount = (select count(distinct ProductID) from Orders_ShoppingCart);
 ", connection);
 
                 // The row range is half-open: rows startIndex up to startIndex + pageSize - 1.
@@ -97,7 +97,7 @@ set @RowCount = (select count(distinct OrderedProductSKU) from Orders_ShoppingCa
                         }
 
                         SalesEntry readEntry = GetEntry(reader);
-                        // Rows come ordered by SKU, so a change of product id closes the current
+                        // Rows come ordered by product id, so a change of product id closes the current
                         // entry.
                         if (entry.ProductId != readEntry.ProductId)
                         {
