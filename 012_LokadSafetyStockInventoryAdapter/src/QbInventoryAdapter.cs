@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Windows.Forms;
 using System.IO;
 using System.Xml;
@@ -444,7 +445,6 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
 
         string myFromDate = ConvertDateToString(startTime);
 
-        endTime = endTime.AddDays(-1);
         string myEndDate = ConvertDateToString(endTime);                
 
         int myEstimatedIncrementSteps = 0;
@@ -497,13 +497,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         {
             if (myCurrentStartTime.CompareTo(DateTime.Parse("2000-01-01")) == 1)
             {
-                myCurrentStartTime = myCurrentStartTime.AddDays(-1);
                 DateTime myCurrentEndTime1 = myCurrentStartTime.AddMonths(1);
                 myCurrentEndTime = myCurrentEndTime1.AddDays(-1);
             }
-            else if (myCurrentStartTime.CompareTo(DateTime.Parse("1990-01-01")) == 1)
+            else if (myCurrentStartTime.CompareTo(DateTime.Parse("1990-01-01")) != -1)
             {
-                myCurrentStartTime = myCurrentStartTime.AddDays(-1);
                 DateTime myCurrentEndTime1 = myCurrentStartTime.AddYears(1);
                 myCurrentEndTime = myCurrentEndTime1.AddDays(-1);
             }
@@ -511,6 +509,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
             {
                 myCurrentEndTime = DateTime.Parse("1990-01-01").AddDays(-1);
             }
+            if (myCurrentEndTime.CompareTo(endTime) == 1) myCurrentEndTime = endTime;
            
             if (myProgressBar != null)
             {
@@ -542,7 +541,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                 throw new InvalidDataException("Error occurred during inventory adjustment retrieval in company data file: " + myQBWFileName);
             }
 
-            myCurrentStartTime = myCurrentEndTime.AddDays(2);
+            myCurrentStartTime = myCurrentEndTime.AddDays(1);
         }
 
         if (myEstimatedIncrementSteps > 0)
@@ -1447,11 +1446,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                           }
                           else if (myItemInventoryProp.Name.Equals("ReorderPoint"))
                           {
-                              myReorder_Point = double.Parse(myItemInventoryProp.InnerText.Trim());
+                              myReorder_Point = double.Parse(myItemInventoryProp.InnerText.Trim(), CultureInfo.InvariantCulture);
                           }
                           else if (myItemInventoryProp.Name.Equals("QuantityOnHand"))
                           { 
-                            myStock_OnHand = double.Parse(myItemInventoryProp.InnerText.Trim());
+                            myStock_OnHand = double.Parse(myItemInventoryProp.InnerText.Trim(), CultureInfo.InvariantCulture);
                             if (myStock_OnHand < 0)
                             {
                                 myStock_OnHand = 0;
@@ -1532,7 +1531,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
           // Inventory item request content
         myItemInventoryMod.AppendChild(myDoc.CreateElement("ListID")).InnerText = myItem.Qb_list_id;
         myItemInventoryMod.AppendChild(myDoc.CreateElement("EditSequence")).InnerText = myItem.Qb_edit_sequence;
-        myItemInventoryMod.AppendChild(myDoc.CreateElement("ReorderPoint")).InnerText = myItem.Reorder_point.ToString().Trim();
+        myItemInventoryMod.AppendChild(myDoc.CreateElement("ReorderPoint")).InnerText = myItem.Reorder_point.ToString(CultureInfo.InvariantCulture).Trim();
        
         if (qbXmlVersion == "5.0")
         {
@@ -1813,11 +1812,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                             }
                                             else if (myInvoiceLineRetProp.Name.Equals("Quantity")) 
                                             {
-                                                myQty = double.Parse(myInvoiceLineRetProp.InnerText);
+                                                myQty = double.Parse(myInvoiceLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             else if (myInvoiceLineRetProp.Name.Equals("Amount"))
                                             {
-                                                myAmount = double.Parse(myInvoiceLineRetProp.InnerText);
+                                                myAmount = double.Parse(myInvoiceLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                             }
                                         }
 
@@ -1892,11 +1891,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                                     }
                                                     else if (myInvoiceLineRetProp.Name.Equals("Quantity"))
                                                     {
-                                                        myQty = double.Parse(myInvoiceLineRetProp.InnerText);
+                                                        myQty = double.Parse(myInvoiceLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     else if (myInvoiceLineRetProp.Name.Equals("Amount"))
                                                     {
-                                                        myAmount = double.Parse(myInvoiceLineRetProp.InnerText);
+                                                        myAmount = double.Parse(myInvoiceLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                 }
 
@@ -2166,11 +2165,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                         }
                                         else if (myInvoiceLineRetProp.Name.Equals("Quantity"))
                                         {
-                                            myQty = double.Parse(myInvoiceLineRetProp.InnerText);
+                                            myQty = double.Parse(myInvoiceLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         else if (myInvoiceLineRetProp.Name.Equals("Amount"))
                                         {
-                                            myAmount = double.Parse(myInvoiceLineRetProp.InnerText);
+                                            myAmount = double.Parse(myInvoiceLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                         }
                                     }
 
@@ -2245,11 +2244,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                                 }
                                                 else if (myInvoiceLineRetProp.Name.Equals("Quantity"))
                                                 {
-                                                    myQty = double.Parse(myInvoiceLineRetProp.InnerText);
+                                                    myQty = double.Parse(myInvoiceLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 else if (myInvoiceLineRetProp.Name.Equals("Amount"))
                                                 {
-                                                    myAmount = double.Parse(myInvoiceLineRetProp.InnerText);
+                                                    myAmount = double.Parse(myInvoiceLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                             }
 
@@ -2740,11 +2739,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                             }
                                             else if (mySalesReceiptLineRetProp.Name.Equals("Quantity"))
                                             {
-                                                myQty = double.Parse(mySalesReceiptLineRetProp.InnerText);
+                                                myQty = double.Parse(mySalesReceiptLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                             }
                                             else if (mySalesReceiptLineRetProp.Name.Equals("Amount"))
                                             {
-                                                myAmount = double.Parse(mySalesReceiptLineRetProp.InnerText);
+                                                myAmount = double.Parse(mySalesReceiptLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                             }
                                         }
 
@@ -2822,11 +2821,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                                     }
                                                     else if (mySalesReceiptLineRetProp.Name.Equals("Quantity"))
                                                     {
-                                                        myQty = double.Parse(mySalesReceiptLineRetProp.InnerText);
+                                                        myQty = double.Parse(mySalesReceiptLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                     else if (mySalesReceiptLineRetProp.Name.Equals("Amount"))
                                                     {
-                                                        myAmount = double.Parse(mySalesReceiptLineRetProp.InnerText);
+                                                        myAmount = double.Parse(mySalesReceiptLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                                     }
                                                 }
 
@@ -3092,11 +3091,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                         }
                                         else if (mySalesReceiptLineRetProp.Name.Equals("Quantity"))
                                         {
-                                            myQty = double.Parse(mySalesReceiptLineRetProp.InnerText);
+                                            myQty = double.Parse(mySalesReceiptLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                         }
                                         else if (mySalesReceiptLineRetProp.Name.Equals("Amount"))
                                         {
-                                            myAmount = double.Parse(mySalesReceiptLineRetProp.InnerText);
+                                            myAmount = double.Parse(mySalesReceiptLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                         }
                                     }
 
@@ -3173,11 +3172,11 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                                 }
                                                 else if (mySalesReceiptLineRetProp.Name.Equals("Quantity"))
                                                 {
-                                                    myQty = double.Parse(mySalesReceiptLineRetProp.InnerText);
+                                                    myQty = double.Parse(mySalesReceiptLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                                 else if (mySalesReceiptLineRetProp.Name.Equals("Amount"))
                                                 {
-                                                    myAmount = double.Parse(mySalesReceiptLineRetProp.InnerText);
+                                                    myAmount = double.Parse(mySalesReceiptLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                                 }
                                             }
 
@@ -3243,6 +3242,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         {
             string myErrorDescription = myException.Message;
             MessageBox.Show(myErrorDescription, "System Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return false;
         }
         finally
         {
@@ -3471,7 +3471,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                             }
                                             else if (myComponentItemLineRetProp.Name.Equals("QuantityNeeded"))
                                             {
-                                                myQty = double.Parse(myComponentItemLineRetProp.InnerText);
+                                                myQty = double.Parse(myComponentItemLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                             }
                                         }
 
@@ -3785,7 +3785,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                             }
                                             else if (myInventoryAdjustmentLineRetProp.Name.Equals("QuantityDifference"))
                                             {
-                                                myQty = double.Parse(myInventoryAdjustmentLineRetProp.InnerText);
+                                                myQty = double.Parse(myInventoryAdjustmentLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                             }
                                         }
 
@@ -4040,7 +4040,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
                                         }
                                         else if (myInventoryAdjustmentLineRetProp.Name.Equals("QuantityDifference"))
                                         {
-                                            myQty = double.Parse(myInventoryAdjustmentLineRetProp.InnerText);
+                                            myQty = double.Parse(myInventoryAdjustmentLineRetProp.InnerText, CultureInfo.InvariantCulture);
                                         }
                                     }
 
@@ -4100,6 +4100,7 @@ namespace Lokad.SafetyStock.InventoryAdapter.QuickBooks
         {
             string myErrorDescription = myException.Message;
             MessageBox.Show(myErrorDescription, "System Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return false;
         }
         finally
         {            

@@ -81,15 +81,67 @@ namespace Lokad.Tests
 		}
 
 		[Fact]
-		public void The_older_SDK_path_reads_every_sales_receipt_of_a_month()
+		public void The_older_SDK_path_reads_every_order_of_the_range_and_none_outside_it()
 		{
 			var receipts = Enumerable.Range(0, 150).Select(i => CompanyFile.Txn("SalesReceiptRet", "SR" + i,
 				January.AddDays(i % 28).ToString("yyyy-MM-dd"), CompanyFile.Line("SalesReceiptLineRet", "I1", 1)));
-			var adapter = Adapter(CompanyFile.Write(CompanyFile.Item("I1", "WID", "Widget", "Acme", 5, 0), receipts), 1);
+			var adapter = Adapter(CompanyFile.Write(CompanyFile.Item("I1", "WID", "Widget", "Acme", 5, 0), receipts,
+				CompanyFile.Txn("InvoiceRet", "DEC", "2008-12-31", CompanyFile.Line("InvoiceLineRet", "I1", 1000)),
+				CompanyFile.Txn("InvoiceRet", "JAN", "2009-01-31", CompanyFile.Line("InvoiceLineRet", "I1", 7)),
+				CompanyFile.Txn("InvoiceRet", "FEB", "2009-02-01", CompanyFile.Line("InvoiceLineRet", "I1", 500))), 1);
 			adapter.GetSkuNames();
 
-			// the Canadian edition's qbXML has no iterators: the receipts are asked month by month
-			Assert.Equal(150, adapter.GetOrders(0, 100, January, February, new TrackScope()).Sum(o => o.Quantity));
+			// the Canadian edition's qbXML has no iterators: the orders are asked month by month
+			var orders = adapter.GetOrders(0, 100, January, February, new TrackScope());
+			Assert.Equal(157, orders.Sum(o => o.Quantity));
+			Assert.Equal(new DateTime(2009, 1, 31), orders.Max(o => o.OrderDate));
+		}
+
+		[Fact]
+		public void Quantities_and_reorder_points_keep_their_decimals_under_a_comma_culture()
+		{
+			var path = CompanyFile.Write(CompanyFile.Item("I1", "WID", "Widget", "Acme", 5, 0),
+				CompanyFile.Txn("InvoiceRet", "INV1", "2009-01-05", CompanyFile.Line("InvoiceLineRet", "I1", 1.5)));
+			var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				var adapter = Adapter(path);
+				adapter.GetSkuNames();
+				Assert.Equal(1.5, adapter.GetOrders(0, 100, January, February, new TrackScope()).Single().Quantity);
+				adapter.SetReorderPoints(new[] {new SkuQuantity("I1", 7.5)});
+				Assert.Equal("7.5", (string) CompanyFile.Record(path, "I1").Element("ReorderPoint"));
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void The_older_SDK_path_fails_when_a_sales_receipt_cannot_be_read()
+		{
+			var adapter = Adapter(CompanyFile.Write(CompanyFile.Item("I1", "WID", "Widget", "Acme", 5, 0),
+				CompanyFile.Txn("SalesReceiptRet", "SR1", "2009-01-05", new XElement("SalesReceiptLineRet",
+					new XElement("ItemRef", new XElement("ListID", "I1")), new XElement("Quantity", "two")))), 1);
+			adapter.GetSkuNames();
+
+			// the user closes the error box
+			var answer = new Timer {Interval = 200};
+			answer.Tick += (s, e) =>
+				{
+					foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+						form.Close();
+				};
+			answer.Start();
+			try
+			{
+				Assert.Throws<InvalidDataException>(() => adapter.GetOrders(0, 100, January, February, new TrackScope()));
+			}
+			finally
+			{
+				answer.Dispose();
+			}
 		}
 
 		[Fact]
