@@ -317,9 +317,9 @@ namespace Lokad.CallCenter
 			lock(_sync) {
 				_queueWorks.Enqueue(work);
 
-				// Enqueue first, then start the head only when idle, so queued works keep their
-				// order.
-				if(!IsBusy) {
+				// Enqueue first, then start the head only when no work holds the slot (a finished
+				// work holds it until its completion is handled), so queued works keep their order.
+				if(_executingWork == null) {
 					StartWork(_queueWorks.Dequeue());
 				}
 			}

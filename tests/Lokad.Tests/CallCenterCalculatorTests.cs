@@ -463,6 +463,53 @@ namespace Lokad.Tests
 			Assert.NotEqual("0|0", FutureAgents("Q2")[1]);
 		}
 
+		/// <summary>
+		/// A work that notes when it runs, as the full refresh's steps do their part.
+		/// </summary>
+		sealed class NotedWork : Lokad.CallCenter.Async.CalculatorWorkBase
+		{
+			readonly System.Collections.Generic.List<string> _log;
+			readonly string _name;
+
+			public NotedWork(ICalculatorModel model, System.Collections.Generic.List<string> log, string name) : base(model)
+			{
+				_log = log;
+				_name = name;
+			}
+
+			protected override void DoWork()
+			{
+				lock (_log)
+					_log.Add(_name + " starts");
+				System.Threading.Thread.Sleep(200);
+				lock (_log)
+					_log.Add(_name + " ends");
+			}
+		}
+
+		[Fact]
+		public void Full_refresh_steps_run_one_at_a_time_when_one_is_queued_while_the_previous_completes()
+		{
+			var model = new CalculatorModel();
+			var log = new System.Collections.Generic.List<string>();
+			var completing = new System.Threading.ManualResetEventSlim();
+			var release = new System.Threading.ManualResetEventSlim();
+			model.WorkCompleted += canceled =>
+				{
+					completing.Set();
+					release.Wait();
+				};
+			model.QueueWork(new NotedWork(model, log, "A"));
+			// A's work is done and its completion is being shown, as the window's Invoke may delay it
+			completing.Wait();
+			model.QueueWork(new NotedWork(model, log, "B"));
+			model.QueueWork(new NotedWork(model, log, "C"));
+			release.Set();
+
+			CalculatorViewStub.WaitFor(() => { lock (log) return log.Count == 6; });
+			Assert.Equal(new[] {"A starts", "A ends", "B starts", "B ends", "C starts", "C ends"}, log);
+		}
+
 		[Fact]
 		public void Export_writes_the_planned_agents_into_the_mariadb_table()
 		{
